@@ -1,0 +1,7 @@
+namespace GraphLib
+{
+    internal interface IGraphPictureBoxPaiter
+    {
+        void ConstructPaintPoint();
+    }
+}

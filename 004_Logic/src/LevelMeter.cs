@@ -1,0 +1,67 @@
+using System;
+using Model;
+
+namespace Logic
+{
+    public class LevelMeter
+    {
+        double peak = 0;
+        double average = 0;
+
+        public LevelMeter()
+        {
+
+        }
+
+        public static LevelMeter ChA = new LevelMeter();
+        public static LevelMeter ChB = new LevelMeter();
+
+
+
+        public void SetWave(double[] measB)
+        {
+            
+            int width = measB.Length - CountParam.MarginSizeChAB;
+
+            peak = 0;
+            average = 0;
+            for (int i = 0; i < width; i++)
+            {
+                int index = CountParam.MarginSizeChAB + i;
+                double volume = Math.Abs(measB[index]);
+                if (peak < volume)
+                {
+                    peak = volume;
+                }
+                average += volume;
+            }
+            average /= width;
+        }
+
+        public double GetPeakPercent() {
+            double p = 100 * peak;
+            return p;
+        }
+
+        public double GetPeakDb()
+        {
+            double p = 20 * Math.Log10(peak);
+            return p;
+        }
+
+        public string GetPeakLevel()
+        {
+            double p = 20 * Math.Log10(peak);
+            string text = "Peak:" + (100 * peak).ToString("0.0") + "[%]    " + p.ToString("0.0") + "[dB]";
+            return text;
+            
+        }
+
+        public string GetAverageLevel()
+        {
+            double a = 20 * Math.Log10(average);
+            string text = "Ave:" + (100 * average).ToString("0.0") + "[%]    " + a.ToString("0.0") + "[dB]";
+            return text;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Logic
+{
+    public class Model3208IoException : System.IO.IOException
+    {
+        string p;
+        Exception ex;
+
+        public Model3208IoException(string p, Exception ex)
+        {
+            this.p = p;
+            this.ex = ex;
+        }
+
+        public Model3208IoException(string p)
+        {
+            this.p = p;
+        }
+    }
+}
