@@ -21,7 +21,10 @@ namespace Model
         public enum IoDeviceType
         {
             Offline,
-            Model2504
+            Model2504,
+            Device = Model2504,
+            DMode = Offline,
+            OffLogicDevice = Offline,
         }
         /// <summary>
         /// Offline is the default until a caller selects a device type.

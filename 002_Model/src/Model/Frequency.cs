@@ -143,7 +143,7 @@ namespace Model
 
         public Frequency DeepCopy()
         {
-            return new Frequency(this.frequencyValueHz, this.unit);
+            return new Frequency(GetValueOnUnit(), this.unit);
         }
     }
 }

@@ -15,6 +15,9 @@ namespace Model
             BlackmanHarris,
             FlatTopJapan,
             FlatTopAmerica,
+            Rectanguler = None,
+            NoWindow = None,
+            FlatTop = FlatTopJapan,
         }
 
         /// <summary>

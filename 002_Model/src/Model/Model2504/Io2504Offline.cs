@@ -8,7 +8,7 @@ namespace Model.Model2504
 
         public override void Open()
         {
-
+            base.Open();
         }
 
         public override void Dispose()
