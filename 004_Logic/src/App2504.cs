@@ -135,24 +135,24 @@ namespace Logic
         /// <summary>
         /// 計測するか否かのフラグ
         /// </summary>
-        /// <param name="isOut">出力を有効とするか</param>
-        /// <param name="isInChannelA">チャンネルAからの入力を有効とするか</param>
-        /// <param name="isInChannelB">チャンネルBチャンネルからの入力を有効とするか</param>
+        /// <param name="isTrigger">出力を有効とするか</param>
+        /// <param name="readCHA">チャンネルAからの入力を有効とするか</param>
+        /// <param name="readChB">チャンネルBチャンネルからの入力を有効とするか</param>
         /// <param name="isLoop">ループ出力を有効とするか</param>
-        public static void Measure(bool isOut, bool isInChannelA, bool isInChannelB, bool isLoop)
+        public static void Measure(bool isTrigger, bool readCHA, bool readChB, bool isLoop)
         {
             byte lop = 0;
-            if (isOut)
+            if (isTrigger)
             {
                 lop += 0x001;
             }
 
-            if (isInChannelA)
+            if (readCHA)
             {
                 lop += 0x002;
             }
 
-            if (isInChannelB)
+            if (readChB)
             {
                 lop += 0x004;
             }
@@ -170,8 +170,8 @@ namespace Logic
         /// ループ回数をセットする
         /// </summary>
         /// <param name="count">ループ回数(最大127)</param>
-        /// <param name="lastStop">最後のループの後、プログラムの終了を実行するならばtrue</param>
-        public static void SetLoopCount(byte count, bool lastStop)
+        /// <param name="isEnableCyclicBoot">最後のループの後、プログラムの終了を実行するならばtrue</param>
+        public static void SetLoopCount(byte count, bool isEnableCyclicBoot)
         {
             if (!(count < 128))
             {
@@ -179,7 +179,7 @@ namespace Logic
             }
 
             byte d = count;
-            if (lastStop)
+            if (isEnableCyclicBoot)
             {
                 d += 0x80;
             }

@@ -5,7 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using Model.Model2504;
 using Model;
-using Model.WindowFunctions;
+using static Model.WindowFunctions;
 
 namespace Logic
 {

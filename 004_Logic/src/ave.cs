@@ -3,7 +3,7 @@ using System.Linq;
 using WelmeNia;
 using Logic.Tsp;
 using Model;
-using Model.WindowFunctions;
+using static Model.WindowFunctions;
 
 namespace Logic
 {

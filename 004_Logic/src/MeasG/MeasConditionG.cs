@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Logic.LevelAndCalib;
 using Logic.Tsp;
 using Logic.VirtualImpedance;
 using Model;
-using Model.Calibration;
 using Model.Model2504;
-using Model.View;
 using System.Windows.Forms;
 using System.Threading;
 using System.Diagnostics;

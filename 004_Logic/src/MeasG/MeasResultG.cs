@@ -1,7 +1,4 @@
 using System;
-using Model.Calibration;
-using Model.Calibration.SpeakerZ;
-using Model.RecData;
 using Model.Model2504;
 
 namespace Logic.MeasG

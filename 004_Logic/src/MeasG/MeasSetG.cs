@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Logic.Tsp;
-using Logic.LevelAndCalib;
 using Logic.VirtualImpedance;
 using Model;
 using Model.Model2504;
-using Model.Calibration;
 
 namespace Logic.MeasG
 {

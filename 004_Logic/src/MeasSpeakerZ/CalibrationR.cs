@@ -1,7 +1,4 @@
 using Model;
-using Model.Calibration;
-using Model.Calibration.SpeakerZ;
-using Model.Log2D;
 using System;
 using System.IO;
 using System.Text;

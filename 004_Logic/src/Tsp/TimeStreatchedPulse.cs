@@ -588,10 +588,10 @@ namespace Logic.Tsp
         }
 
 
-        public double[] getTspWaveOnT(bool isPositiveWave)
+        public double[] getTspWaveOnT(bool isUseF2)
         {
             double inversion;
-            if (isPositiveWave)
+            if (isUseF2)
             {
                 inversion = 1;
             }

@@ -46,8 +46,8 @@ namespace Model.Model2504
 
         public override void ReadAbMemory(int length, out List<Int16> dataA, out List<Int16> dataB)
         {
-            dataA = new List<short>();
-            dataB = new List<short>();
+            dataA = new List<short>(new Int16[length]);
+            dataB = new List<short>(new Int16[length]);
 
         }
 
