@@ -88,14 +88,13 @@ namespace GraphLib
 
             // Runs only after the flags are set, because the plot width depends on how many side
             // axes are enabled.
+            isInialized = true;
             fitClientSize();
 
             foreach (var g in gridDisplayDictionary.Values)
             {
                 pbxGraphDisplay.RegisterNoticedList(g);
             }
-
-            isInialized = true;
         }
 
         private void GraphControl_Load(object sender, EventArgs e)
@@ -124,7 +123,7 @@ namespace GraphLib
         /// </summary>
         private void fitClientSize()
         {
-            if (IsDesignMode == true)
+            if (IsDesignMode == true || !isInialized)
             {
                 return;
             }

@@ -117,7 +117,7 @@ namespace MainGui.Graph
         private bool isInitialized = false;
         private INoticedGraphOptionChanged noticed;
 
-        List<Unit> unitList;
+        List<Unit> unitList = new List<Unit>();
 
         Column ColumnNo = new Column(0, "No.", 40, true, new DataGridViewTextBoxColumn());
         Column ColumnGraph = new Column(1, "グラフ", 80, true, new DataGridViewTextBoxColumn());
@@ -133,6 +133,26 @@ namespace MainGui.Graph
         {
             InitializeComponent();
             initalizeGrid();
+        }
+
+        /// <summary>
+        /// The owner's way in: its listener, one row per line it draws (the pen is shared, so a
+        /// pen changed here draws at once), and whether the row at index is shown.
+        /// </summary>
+        public void SetListener(INoticedGraphOptionChanged listener)
+        {
+            noticed = listener;
+        }
+
+        public void AddLine(int no, Pen graphPen, string comment, bool isShow)
+        {
+            addNewUnit(no, graphPen, comment, isShow, no);
+            updateGrid();
+        }
+
+        public bool IsShow(int index)
+        {
+            return unitList[index].IsShow;
         }
 
         private void saveGraphLineSettingForDebug ()
