@@ -159,7 +159,7 @@ namespace Logic
                     var buf = item.Trim().Split(',');
 
                     if (buf.Length < 2) continue;
-                    if (count == int.Parse(buf[0]))
+                    if (int.TryParse(buf[0], out int no) && count == no)
                     {
                         double volume = double.Parse(buf[1]);
                         answerVolume.Add(volume);

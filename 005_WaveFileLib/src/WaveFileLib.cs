@@ -607,7 +607,7 @@ namespace WaveFileLib
         public string GetHeaderInfo()
         {
             StringBuilder ret = new StringBuilder();
-            ret.AppendLine("ファイルサイズ" + "\t" + ((header.FileSize + 8) / 1024).ToString("0.0") + "[kbyte]")
+            ret.AppendLine("ファイルサイズ" + "\t" + ((header.FileSize + 8) / 1024.0).ToString("0.0") + "[kbyte]")
                 .AppendLine("チャンネル数" + "\t" + header.Channel.ToString())
                 .AppendLine("サンプリング周波数" + "\t" + header.SampleRate.ToString() + "[Hz]")
                 .AppendLine("データ長" + "\t" + Contents.Length.ToString() + "[点]")
@@ -774,7 +774,7 @@ namespace WaveFileLib
         public string GetHeaderInfo()
         {
             StringBuilder ret = new StringBuilder();
-            ret.AppendLine("ファイルサイズ" + "\t" + ((header.FileSize + 8) / 1024).ToString("0.0") + "[kbyte]")
+            ret.AppendLine("ファイルサイズ" + "\t" + ((header.FileSize + 8) / 1024.0).ToString("0.0") + "[kbyte]")
                 .AppendLine("チャンネル数" + "\t" + header.Channel.ToString())
                 .AppendLine("サンプリング周波数" + "\t" + header.SampleRate.ToString() + "[Hz]")
                 .AppendLine("データ長" + "\t" + Contents.Length.ToString() + "[点]")

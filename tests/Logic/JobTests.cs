@@ -71,7 +71,7 @@ namespace Tests.Logic
             Assert.Equal(0.5, spec[10].amplitude, 9);
 
             string csv = Path.Combine(Path.GetTempPath(), "l3.csv");
-            File.WriteAllLines(csv, new[] { "NO,DATA" }.Concat(Enumerable.Range(0, 4096).Select(i => i + "," + (i % 2 == 0 ? 2 : -4))));
+            File.WriteAllLines(csv, new[] { "NO,DATA", "SampFreq,10.0,MHz" }.Concat(Enumerable.Range(0, 4096).Select(i => i + "," + (i % 2 == 0 ? 2 : -4))));
             current.LoadFromTimeWave(csv, 0.5);
             Assert.Equal(new[] { 0.25, -0.5 }, current.Tsp.GetDoubleArrayOnTime().Take(2));
         }
@@ -159,6 +159,8 @@ namespace Tests.Logic
             string dir = Path.GetTempPath().TrimEnd('/');
             var calZ = new CalibrationZ("l7", "z");
             calZ.CalcCalValue(6, set.ResultZsp.WaveZ.GetWaveOnFreuency(), 48000, 4096);
+            Assert.Equal(6, calZ.TrueR);
+            Assert.EndsWith(calZ.DateTimeMeasTrueR.ToString("HHmmss") + ".csv", calZ.FileName);
             foreach (AbstractCalibration cal in new[] { set.ConditionZsp.calZ, calZ })
             {
                 cal.Save(dir);

@@ -23,6 +23,8 @@ namespace Tests.Model
             meter.Reading = 2;
             dmm.MeasI(0);
             Assert.Contains("CONF:CURR:DC 3", meter.Commands);
+            dmm.MeasAcV(0);
+            Assert.Contains("CONF:VOLT:AC AUTO", meter.Commands);
             dmm.Close();
         }
 
@@ -34,9 +36,10 @@ namespace Tests.Model
             var instrument = ResourceManagerClass.Instruments["GPIB::1"];
             sg.SetFrequency(1000);
             sg.SetLevel(-1.5);
+            sg.SetLevel(0.29);
             sg.SetLevelUnit(AnritsuMG443B.LevelUnit.dBm);
             sg.SetOutputImpedance(AnritsuMG443B.OutputImpedance.Balanced600);
-            Assert.Equal(new[] { "FQ,1000\r\n", "LV,-150\r\n", "DB,1\r\n", "OI,6\r\n" }, instrument.Commands);
+            Assert.Equal(new[] { "FQ,1000\r\n", "LV,-150\r\n", "LV,29\r\n", "DB,1\r\n", "OI,6\r\n" }, instrument.Commands);
             Assert.Throws<AnritsuMG443BException>(() => sg.SetFrequency(30000001));
             sg.Close();
         }

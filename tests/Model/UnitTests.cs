@@ -29,6 +29,7 @@ namespace Tests.Model
         public void SamplingRate_ParsesNamesCodesAndHertz()
         {
             Assert.Same(SamplingRate.Rate96kHz, SamplingRate.Parse("96kHz"));
+            Assert.Same(SamplingRate.Rate750kHz, SamplingRate.Parse("750Hz"));
             Assert.Same(SamplingRate.GetDefault(), SamplingRate.Parse("none"));
             Assert.Same(SamplingRate.Rate48kHz, SamplingRate.ParseFromCode(0x17));
             Assert.Same(SamplingRate.Rate256kHz, SamplingRate.ParseFromCode(133));

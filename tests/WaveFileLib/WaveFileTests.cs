@@ -22,6 +22,7 @@ namespace Tests.WaveFileLib
             Assert.Equal(48000, loaded.SamplingRate);
             for (int i = 0; i < wave.Length; i++) Assert.Equal(wave[i], loaded.Contents[i], 6);
             Assert.Contains("ビットレート\t24[bit]", loaded.GetHeaderInfo());
+            Assert.Contains("ファイルサイズ\t0.1[kbyte]", loaded.GetHeaderInfo());
         }
 
         [Fact]

@@ -184,7 +184,7 @@ namespace Model
         /// <returns></returns>
         public double[] MeasAcV(int measCount)
         {
-            dmm.WriteString("CONF:VOLT:DC AUTO", true);
+            dmm.WriteString("CONF:VOLT:AC AUTO", true);
             dmm.WriteString("SENS:VOLT:DC:NPLC 10", true);
             dmm.WriteString("TRIG:SOUR IMM", true);
 

@@ -73,7 +73,7 @@ namespace Model
         /// <param name="dB"></param>
         public void SetLevel(double dB)
         {
-            int count = (int)(dB / 0.01);
+            int count = (int)Math.Round(dB / 0.01);
             dmm.WriteString("LV," + count.ToString() + "\r\n", true);
         }
 

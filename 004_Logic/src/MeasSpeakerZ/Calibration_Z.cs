@@ -12,7 +12,7 @@ namespace Logic.MeasSpeakerZ
 		 private double calRValue;
 		 public override string GetFileName(string name, string comment)
 		 {
-			 string fname = name + "_" + comment + "_Fs" + this.SamplingRate.ToString() + "_N" + this.FftPoints.ToString() + "_" + this.DateTimeMeasTrueR.ToString("yyMMdd_HHmmdd") + ".csv";
+			 string fname = name + "_" + comment + "_Fs" + this.SamplingRate.ToString() + "_N" + this.FftPoints.ToString() + "_" + this.DateTimeMeasTrueR.ToString("yyMMdd_HHmmss") + ".csv";
 			 return fname;
 		 }
 
@@ -31,6 +31,7 @@ namespace Logic.MeasSpeakerZ
 		 
 		public override void CalcCalValue(double trueR, Complex[] measTrueR, double samplingRate,int fftPoints)
 		{
+			this.TrueR = trueR;
 			if (measTrueR.Length != fftPoints)throw new ArgumentException("FFTポイント数が異なる");
 			SamplingRate = samplingRate;
 			FftPoints = fftPoints;

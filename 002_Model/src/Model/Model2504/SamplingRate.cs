@@ -145,7 +145,7 @@ namespace Model.Model2504
         /// <summary>
         /// 750Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate750kHz =  new SamplingRate("750kHz", true, true, 750,(ushort)13);
+        public static readonly SamplingRate Rate750kHz =  new SamplingRate("750Hz", true, true, 750,(ushort)13);
         /// <summary>
         /// 375Hzの正確な表現
         /// </summary>
