@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace WaveFileLib
@@ -51,7 +52,7 @@ namespace WaveFileLib
         {
             var ret = new StringBuilder();
             //ファイルを開く
-            using (var fs = new FileStream(filePath, FileMode.Open))
+            using (var fs = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             using (var reader = new BinaryReader(fs))
             {
                 // RIFF
@@ -179,8 +180,8 @@ namespace WaveFileLib
             effectiveSum = Math.Sqrt(effectiveSum);
             var gain = limit / effectiveSum;
             maxRaw *= gain;
-            // クリップする場合は調整しない
-            if (1 < maxRaw)
+            // クリップする場合、無音でゲインが求まらない場合は調整しない
+            if (!(maxRaw <= 1))
             {
                 return false;
             }
@@ -262,7 +263,7 @@ namespace WaveFileLib
 
                 // 4行
                 // データの時間長
-                sb.Append("時間長").Append(",").Append(((double)Contents.Length / (double)SamplingRate).ToString("0.000")).AppendLine(",[sec]");
+                sb.Append("時間長").Append(",").Append(((double)Contents.Length / (double)SamplingRate).ToString("0.000", CultureInfo.InvariantCulture)).AppendLine(",[sec]");
                 sb.AppendLine();
 
                 // 6行
@@ -272,7 +273,7 @@ namespace WaveFileLib
                 for (int i = 0; i < Contents.Length; i++)
                 {
                     // 7行～データの行
-                    sb.Append(i.ToString()).Append(",").AppendLine(Contents[i].ToString());
+                    sb.Append(i.ToString()).Append(",").AppendLine(Contents[i].ToString(CultureInfo.InvariantCulture));
                 }
                 // ファイルに書き込む
                 sw.Write(sb.ToString());
@@ -356,7 +357,7 @@ namespace WaveFileLib
             var line = allLines[row];
             var columns = line.Split(',');
             var str = columns[column].Trim();
-            if( double.TryParse(str, out double value))
+            if( double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out double value))
             {
                 return value;
             }
@@ -458,7 +459,7 @@ namespace WaveFileLib
         public void Load(string filePath)
         {
             //ファイルを開く
-            using (FileStream fileStream = new FileStream(filePath, FileMode.Open))
+            using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             using (BinaryReader reader = new BinaryReader(fileStream))
             {
                 header.Load(reader);
@@ -473,9 +474,9 @@ namespace WaveFileLib
                 double[] contents = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    var temp0 = bytes[3 * i];
-                    var temp1 = bytes[3 * i + 1];
-                    var temp2 = bytes[3 * i + 2];
+                    var temp0 = bytes[header.BlockSize * i];
+                    var temp1 = bytes[header.BlockSize * i + 1];
+                    var temp2 = bytes[header.BlockSize * i + 2];
                     var temp = temp0 + (temp1 << 8) + (temp2 << 16);
                     // 24bitは最上位bitが符号bit
                     if (!(temp < 8388608))
@@ -680,7 +681,7 @@ namespace WaveFileLib
         public void Load(string filePath)
         {
             //ファイルを開く
-            using (FileStream fileStream = new FileStream(filePath, FileMode.Open))
+            using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             using (BinaryReader reader = new BinaryReader(fileStream))
             {
                 header.Load(reader);
@@ -695,7 +696,7 @@ namespace WaveFileLib
                 double[] contents = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    short temp = BitConverter.ToInt16(bytes, 2 * i);
+                    short temp = BitConverter.ToInt16(bytes, header.BlockSize * i);
                     contents[i] = temp / (double)short.MaxValue;
                 }
                 SetWaveContents((int)header.SampleRate, contents);
@@ -764,6 +765,10 @@ namespace WaveFileLib
                 }
 
                 text = enc.GetString(reader.ReadBytes(4));
+                if (text != "data")
+                {
+                    throw new ArgumentException("データチャンクのエラー：" + text);
+                }
                 DataChunkSize = BitConverter.ToUInt32(reader.ReadBytes(4), 0);
             }
         }
