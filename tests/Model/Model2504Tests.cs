@@ -15,7 +15,7 @@ namespace Tests.Model
             return m;
         }
 
-        // D1: レジスタとメモリの書き込みが Io2504Abstract 越しに読み戻せる
+        // D1: レジスタとメモリの書き込みが Io2504Abstract 越しに読み戻せる; 装置の無い Dispose は落ちない
         [Fact]
         public void RegisterAndMemoryWrittenReadBack()
         {
@@ -26,6 +26,11 @@ namespace Tests.Model
             Assert.Equal(0x1234, io.ReadRegister(Register2504.BEGIN));
             Assert.Equal(0x1234, io.Setting.Begin);
             Assert.Equal(new short[] { 1, -2, 300, 0 }, io.ReadMemory(Register2504.ChCRead, 0, 4, true, false));
+            var samples = new short[255];   // ヘッダ込みで512バイトを越える長さ
+            samples[254] = 9;
+            io.WriteMemory(Register2504.ChCWrite, 0, samples);
+            Assert.Equal(samples, io.ReadMemory(Register2504.ChCRead, 0, 255, true, false));
+            new Device().Dispose();         // 装置が見つからなかった時と同じく Open されていない
         }
 
         // SG 出力と A/B 入力を有効にした測定の後、AB 読み出しは A, B の順に分けて返す

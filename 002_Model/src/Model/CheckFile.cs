@@ -47,8 +47,7 @@ namespace Model
             sb.Append(raw.MeasMax.ToString()).Append(",");
             sb.Append(raw.MeasMin.ToString()).Append(",");
             sb.Append(raw.MeasStdev.ToString()).Append(",");
-            // Each row already ends in a line break and WriteLine adds another, so rows in the
-            // file are separated by blank lines.
+            // Each row already ends in a line break, so Write writes it with no other.
             sb.Append(System.Environment.NewLine);
             data.Add(sb.ToString());
         }
@@ -63,7 +62,7 @@ namespace Model
                 sw.WriteLine(header);
                 foreach (string line in data)
                 {
-                    sw.WriteLine(line);
+                    sw.Write(line);
                 }
             }
         }

@@ -117,7 +117,7 @@ namespace Model.Model2504
 
         public override void Dispose()
         {
-            loopDevice.Dispose();
+            if (loopDevice != null) loopDevice.Dispose();
 
         }
 
@@ -329,6 +329,7 @@ namespace Model.Model2504
         {
             //list配列生成
             short[] buffer = new short[length];
+            for (int i = 0; i < length; i++) buffer[i] = value;
 
 
             if (isSg)
@@ -723,7 +724,7 @@ namespace Model.Model2504
 
         public byte[] ReadMemoryNoCheck(Register2504 reg, int readLength)
         {
-            int length = 512 * ((readLength * 2 / 512) + 1);
+            int length = 512 * (((readLength * 2 + 3) / 512) + 1);    //ヘッダ4バイト込みで512バイト単位に切り上げ
             byte[] relDataFull = ReceiveData(length);
 
             return relDataFull;
@@ -758,7 +759,7 @@ namespace Model.Model2504
 
             System.Threading.Thread.Sleep(1);
 
-            int length = 512 * (((readLength * 2) / 512) + 1);
+            int length = 512 * (((readLength * 2 + 3) / 512) + 1);    //ヘッダ4バイト込みで512バイト単位に切り上げ
             byte[] relDataFull = ReceiveData(length);
 
             int shift = 0;

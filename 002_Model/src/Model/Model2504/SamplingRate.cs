@@ -153,7 +153,7 @@ namespace Model.Model2504
         /// <summary>
         /// 187.5Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate187_5Hz = new SamplingRate("187_5Hz", true, true, 187.5,(ushort)15);
+        public static readonly SamplingRate Rate187_5Hz = new SamplingRate("187.5Hz", true, true, 187.5,(ushort)15);
 
         /// <summary>
         /// Debug rates are flagged as not for device use, so they sit only in the all table: Parse
