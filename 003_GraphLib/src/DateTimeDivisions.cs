@@ -89,6 +89,7 @@ namespace GraphLib
                         limitedHours = division.ScrollMax;
                     }
                 }
+                if (nowDivList.Count == 0) limitedHours = 0;
                 return nowDivList;
             }
         }

@@ -165,13 +165,12 @@ namespace GraphLib
                 paintPointsList.Add(new Point[inputData[i].Count]);
             }
 
-            bool hasRenderedStatus = false;
-
             for (int s = 0; s <= subIndex; s++)
             {
                 var resultPoints = new List<Point>();
                 var preReflectPoint = new Point(-1, -1);
                 var prePoint = new PointF(0, 0);
+                bool hasRenderedStatus = false;
 
                 for (int i = 0; i < inputData[s].Count; i++)
                 {

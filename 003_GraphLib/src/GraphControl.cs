@@ -160,6 +160,11 @@ namespace GraphLib
                 gridDisplayY1.Width = yGridSize;
                 gridDisplayY1.Height = graphHeight + yGridX + yGridY;
             }
+            else
+            {
+                // A hidden Y1 keeps only its place, so the bottom axis starts at 0 and the plot xGridX in.
+                gridDisplayY1.Bounds = new Rectangle(xGridX - margin, margin, 0, graphHeight + yGridX + yGridY);
+            }
 
             pbxGraphDisplay.Left = gridDisplayY1.Right + margin;
             pbxGraphDisplay.Top = margin + yGridX;
@@ -186,7 +191,7 @@ namespace GraphLib
 
             if (gridDisplayY3.Enabled == true)
             {
-                gridDisplayY3.Left = gridDisplayY2.Right + margin;
+                gridDisplayY3.Left = (gridDisplayY2.Enabled ? gridDisplayY2.Right : pbxGraphDisplay.Right) + margin;
                 gridDisplayY3.Top = margin;
                 gridDisplayY3.Width = yGridSize;
                 gridDisplayY3.Height = graphHeight + yGridX + yGridY;

@@ -327,7 +327,7 @@ namespace GraphLib
                 {
                     double value = xrange.WindowMin * Math.Pow(xrange.DivUnit, n);
 
-                    string text1 = value.ToString("e");
+                    string text1 = value.ToString("e", System.Globalization.CultureInfo.InvariantCulture);
                     if(text1.Length < 3)
                     {
                         continue;

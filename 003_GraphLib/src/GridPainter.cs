@@ -301,7 +301,7 @@ namespace GraphLib
                 for (int i = -GridRange.WindowRangeCount - 1; i < GridRange.WindowRangeCount + 1; i++)
                 {
                     double val = GridRange.WindowMin * Math.Pow(GridRange.DivUnit,i);
-                    string exString = val.ToString("e");
+                    string exString = val.ToString("e", System.Globalization.CultureInfo.InvariantCulture);
 
                     if (exString.Length < 3)
                     {
@@ -386,7 +386,7 @@ namespace GraphLib
                 for (int i = -GridRange.WindowRangeCount - 1; i < GridRange.WindowRangeCount + 1; i++)
                 {
                     double val = GridRange.WindowMin * Math.Pow(GridRange.DivUnit, i);
-                    string exString = val.ToString("e");
+                    string exString = val.ToString("e", System.Globalization.CultureInfo.InvariantCulture);
 
                     if (exString.Length < 3)
                     {
@@ -465,7 +465,7 @@ namespace GraphLib
                 for (int i = -GridRange.WindowRangeCount - 1; i < GridRange.WindowRangeCount + 1; i++)
                 {
                     double val = GridRange.WindowMin * Math.Pow(GridRange.DivUnit, i);
-                    string exString = val.ToString("e");
+                    string exString = val.ToString("e", System.Globalization.CultureInfo.InvariantCulture);
 
                     if (exString.Length < 3)
                     {
@@ -730,7 +730,6 @@ namespace GraphLib
                 {
                     g.DrawLines(MainGridPen, mainGridLines[i]);
                     g.DrawString(scaleStrings[i], ScaleFont, ScaleBrush, scaleStringRects[i], format);
-                    g.DrawRectangle(Pens.Red, scaleStringRects[i]);
                 }
             }
 
@@ -741,7 +740,6 @@ namespace GraphLib
             else
             {
                 IsDrawSubGrid = true;
-                SubGridPen = new Pen(Brushes.DarkGray);
             }
 
             if(IsDrawSubGrid)
@@ -751,6 +749,7 @@ namespace GraphLib
                     g.DrawLines(SubGridPen, subGridLines[i]);
                 }
             }
+            format.Dispose();
         }
 
         internal void UpdateInputRange(float input)

@@ -22,7 +22,7 @@ namespace GraphLib
         double? inputMin = null;
         double? inputMax = null;
         bool isAutoRange;
-        static DateTimeDivisions dateTimeDiv;
+        DateTimeDivisions dateTimeDiv;
         bool isDateTimeGrid;
         DateTime firstDateTime;
         bool isLinearScale;
@@ -362,7 +362,7 @@ namespace GraphLib
             for (int j = -1 * div.WindowRangeCount / 2; j < div.WindowRangeCount / 2; j++)    // 0が中央、広さはWindowRangeCountのままでずらしていく．半分はずらしてもウィンドウ外に余白が見えることになって無駄
             {
                 if (windowMax < max + j * div.DivUnit) continue;     // 最大値がウィンドウにぎりぎり収まらないだろ
-                if ((max - j * div.DivUnit) < windowMin) continue;   // 最小値がウィンドウにぎりぎり収まらないだろ
+                if ((min - j * div.DivUnit) < windowMin) continue;   // 最小値がウィンドウにぎりぎり収まらないだろ
                 double centerPos = div.DivUnit * (j + windowMinCount + div.WindowRangeCount / 2) + scrollMin;
                 double midVal = (max - min) / 2.0 + min;
                 double diff = Math.Abs(centerPos - midVal);
@@ -540,7 +540,7 @@ namespace GraphLib
                         if (max <= div_max_on_scroll) break;
                     }
                 }
-                if (div_max_count == 0) throw new ArgumentException("新たな表示窓範囲の指定に失敗");
+                if (div_max_count == 0 || index == divListNow.Count) throw new ArgumentException("新たな表示窓範囲の指定に失敗");
                 divListIndex = index;
                 divUnit = divListNow[index].DivUnit;
                 scrollMax = divListNow[index].ScrollMax;
@@ -549,6 +549,7 @@ namespace GraphLib
                 windowMin = div_min_on_scroll;
                 windowMinCount = div_count;
                 windowMax = div_max_on_scroll;
+                windowMaxCount = div_max_count;
                 IsAutoRange = false;
             }
         }

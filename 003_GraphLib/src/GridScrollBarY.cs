@@ -20,13 +20,11 @@ namespace GraphLib
 
         protected override bool IsInputKey(Keys keyData)
         {
-            ScrollZoomController.OnKeyDown(keyData);
             return false;
         }
 
         protected override bool ProcessDialogKey(Keys keyData)
         {
-            ScrollZoomController.OnKeyDown(keyData);
             return false;
         }
 
@@ -67,7 +65,8 @@ namespace GraphLib
             if (gridRange.WindowRangeCount == 0)
                 return;
 
-            if (this.Value == gridRange.ScrollMaxCount - gridRange.WindowMaxCount)
+            if (this.Value == gridRange.ScrollMaxCount - gridRange.WindowMaxCount
+                && this.Maximum == gridRange.ScrollMaxCount - 1 && this.LargeChange == gridRange.WindowMaxCount - gridRange.WindowMinCount)
                 return;
 
             this.Maximum = gridRange.ScrollMaxCount - 1;

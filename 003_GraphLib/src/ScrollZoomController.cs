@@ -112,24 +112,19 @@ namespace GraphLib
 
         internal static void OnKeyDown(Keys keyCode)
         {
-            if (lastScrollX == null)
-                return;
-            if (lastScrollY == null)
-                return;
-
             switch (keyCode)
             {
                 case Keys.Up:
-                    lastScrollY.Recieve(ScrollZoomCommand.ScrollUp);
+                    lastScrollY?.Recieve(ScrollZoomCommand.ScrollUp);
                     break;
                 case Keys.Down:
-                    lastScrollY.Recieve(ScrollZoomCommand.ScrollDown);
+                    lastScrollY?.Recieve(ScrollZoomCommand.ScrollDown);
                     break;
                 case Keys.Left:
-                    lastScrollX.Recieve(ScrollZoomCommand.ScrollDown);
+                    lastScrollX?.Recieve(ScrollZoomCommand.ScrollDown);
                     break;
                 case Keys.Right:
-                    lastScrollX.Recieve(ScrollZoomCommand.ScrollUp);
+                    lastScrollX?.Recieve(ScrollZoomCommand.ScrollUp);
                     break;
                 default:
                     return;
