@@ -165,7 +165,7 @@ namespace Logic
             }
             else
             {
-                double d = getPhaseNew3();
+                double d = getPhaseOld();
                 return d;
             }
         }

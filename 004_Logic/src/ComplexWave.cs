@@ -79,6 +79,7 @@ namespace Logic
             if (fftPoint != inputs.Length) throw new ArgumentException("FFTポイント数が異なる");
             this.waveF = inputs;
             lastUpdateDateFrequency = DateTime.Now;
+            lastUpdateDateTime = DateTime.MinValue;
         }
 
         public void SetWaveTime(Complex[] inputs)
@@ -86,6 +87,7 @@ namespace Logic
             if (fftPoint != inputs.Length) throw new ArgumentException("FFTポイント数が異なる");
             this.waveT = inputs;
             lastUpdateDateTime = DateTime.Now;
+            lastUpdateDateFrequency = DateTime.MinValue;
         }
 
         public void SetWaveTime(double[] inputs)
@@ -240,6 +242,7 @@ namespace Logic
                 waveF[i].I *= keisu;
             }
             lastUpdateDateFrequency = DateTime.Now;
+            lastUpdateDateTime = DateTime.MinValue;
         }
 
         /// <summary>
@@ -255,6 +258,7 @@ namespace Logic
                 waveT[i].R *= keisu;
             }
             lastUpdateDateTime = DateTime.Now;
+            lastUpdateDateFrequency = DateTime.MinValue;
         }
 
         internal ComplexWave GetDeepCopy()

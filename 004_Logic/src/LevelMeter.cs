@@ -21,13 +21,13 @@ namespace Logic
         public void SetWave(double[] measB)
         {
             
-            int width = measB.Length - CountParam.MarginSizeChAB;
+            int width = measB.Length;
 
             peak = 0;
             average = 0;
             for (int i = 0; i < width; i++)
             {
-                int index = CountParam.MarginSizeChAB + i;
+                int index = i;
                 double volume = Math.Abs(measB[index]);
                 if (peak < volume)
                 {

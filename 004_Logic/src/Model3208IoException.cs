@@ -7,13 +7,13 @@ namespace Logic
         string p;
         Exception ex;
 
-        public Model3208IoException(string p, Exception ex)
+        public Model3208IoException(string p, Exception ex) : base(p, ex)
         {
             this.p = p;
             this.ex = ex;
         }
 
-        public Model3208IoException(string p)
+        public Model3208IoException(string p) : base(p)
         {
             this.p = p;
         }

@@ -17,9 +17,10 @@ namespace Logic
         static double correct(double nowPhase, double beforePhase)
         {
             double[] arr = new double[2 * 3 + 1];
+            double center = Math.Round((beforePhase - nowPhase) / (2 * Math.PI)) * 2 * Math.PI;
             for (int i = -3; i <= 3; i++)
             {
-                arr[i + 3] = nowPhase + i * 2 * Math.PI;
+                arr[i + 3] = nowPhase + center + i * 2 * Math.PI;
             }
 
             double minD = double.PositiveInfinity;

@@ -113,7 +113,8 @@ namespace Logic
         public double Cal(double adValue)
         {
             double power = ConstValues.Model2504Level.GetVrms(adValue);
-            return power;
+            // 周波数分解能に窓の係数(等価雑音帯域)を掛けた帯域幅で、1Hzあたりに直す
+            return power / Math.Sqrt(FreqResolution * WindowKeisu);
         }
     }
 

@@ -7,6 +7,7 @@ using Logic.MeasG;
 using Logic.MeasSingle;
 using Logic.MeasSpeakerZ;
 using Logic.Tsp;
+using Logic.WelmeNia;
 using Model;
 using Model.Model2504;
 using Xunit;
@@ -34,6 +35,8 @@ namespace Tests.Logic
             LogicRig.Open(Io.Offline);
             App2504.SetSamplingRate(SamplingRate.Rate96kHz);
             Assert.Contains("Fs:\t48kHz", GuiInterface.GetLastResisterInfo());
+            var e = new Model3208IoException("読込失敗", new TimeoutException());
+            Assert.Equal(("読込失敗", true), (e.Message, e.InnerException is TimeoutException));
         }
 
         [Fact]
@@ -59,10 +62,11 @@ namespace Tests.Logic
             TspParameter p = LogicRig.SmallTsp();
             p.HighCof = new Frequency(5, FrequencyUnit.kHz);
             current.CreateTsp(p);
+            p.Type = TspParameter.TspType.Custum2;
             string xml = Path.Combine(Path.GetTempPath(), "l3.xml");
             current.SaveToXml(xml);
             TspParameter back = new CurrentTsp().LoadFromXml(xml);
-            Assert.Equal(new object[] { 12, 5000.0, "小" }, new object[] { back.FftPointBit, back.HighCof.GetValueOnHz(), back.FileName });
+            Assert.Equal(new object[] { 12, 5000.0, "小", p.Type }, new object[] { back.FftPointBit, back.HighCof.GetValueOnHz(), back.FileName, back.Type });
 
             current.CreateSingleSign(p, 10);
             Spectrum spec = current.GetSpectrum();
@@ -92,6 +96,11 @@ namespace Tests.Logic
             Directory.CreateDirectory(file.Directory);
             file.Save(false);
             Assert.Equal(4097, File.ReadAllLines(file.FileFullPath).Length);
+
+            set.ConditionG.Tsp.Parameter.IsEnableBrirotro = true; // 1kHz～2kHz (85～171点) だけ残す
+            set.Measure();
+            Complex[] g = set.ResultG.WaveG.GetWaveOnFreuency();
+            Assert.Equal(new[] { 1.0, 0 }, new[] { g[4096 - 85].abs, g[4096 - 172].abs });
         }
 
         [Fact]
@@ -203,7 +212,7 @@ namespace Tests.Logic
             Spectrum s = avg1.GetAverage();
             Assert.Equal(0.375, s[32].amplitude, 9);
             Assert.Equal(0.375, avg2.GetAverage()[32].amplitude, 9);
-            Assert.Equal(ConstValues.Model2504Level.GetVrms(0.375), s[32].power_);
+            Assert.Equal(ConstValues.Model2504Level.GetVrms(0.375) / Math.Sqrt(48000.0 / 4096 * 3.6714), s[32].power_, 12);
 
             var file = new SpecFile(DateTime.Now, s);
             Directory.CreateDirectory(file.Directory);
@@ -212,6 +221,8 @@ namespace Tests.Logic
             new SpecFile2(DateTime.Now, s, avg2.GetAverage()).Save("l9_2.csv");
             Assert.StartsWith("32\t375\t0.375\t0.375", File.ReadAllLines(file.GetFileFullPath("l9_2.csv"))[38]);
 
+            Assert.Equal(3 * Math.PI / 4, new Complex(-1, 1).GetPhase(), 12);
+            Assert.Equal(1000, PhaseUtil.CalcContinusPhase(Enumerable.Range(0, 2001).Select(k => Complex.GetComplex(1, 0.5 * k)).ToArray()).Last(), 6);
             PhaseCorrection.Correct(s);
             Assert.All(Enumerable.Range(1, s.Length - 1), i => Assert.InRange(Math.Abs(s[i].phase - s[i - 1].phase), 0, Math.PI));
 

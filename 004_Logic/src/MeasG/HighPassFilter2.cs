@@ -27,8 +27,8 @@ namespace Logic.MeasG
                 double num = filter[i];
                 waveOnFreuency[i].R *= num;
                 waveOnFreuency[i].I *= num;
-                waveOnFreuency[waveOnFreuency.Length - 1 - i].R *= num;
-                waveOnFreuency[waveOnFreuency.Length - 1 - i].I *= num;
+                waveOnFreuency[(waveOnFreuency.Length - i) % waveOnFreuency.Length].R *= num;
+                waveOnFreuency[(waveOnFreuency.Length - i) % waveOnFreuency.Length].I *= num;
             }
             complexWave.SetWaveFrequency(waveOnFreuency);
             double[] doubleArrayOnTime = complexWave.GetDoubleArrayOnTime();

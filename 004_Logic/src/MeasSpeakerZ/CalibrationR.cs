@@ -126,7 +126,7 @@ namespace Logic.MeasSpeakerZ
         internal static string getCell(string[] lines, int r, int c)
         {
             string[] words = lines[r].Split(',');
-            string result = words[c];
+            string result = words[c].TrimEnd('\r');
             return result;
         }
 

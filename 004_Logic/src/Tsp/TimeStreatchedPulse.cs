@@ -281,18 +281,18 @@ namespace Logic.Tsp
                 for (int i = 0; i < this.parameter.BandpassLowCofPoint; i++)
                 {
                     cs[i].R = 0;
-                    cs[cs.Length - 1 - i].R = 0;
+                    cs[(cs.Length - i) % cs.Length].R = 0;
 
                     cs[i].I = 0;
-                    cs[cs.Length - 1 - i].I = 0;
+                    cs[(cs.Length - i) % cs.Length].I = 0;
                 }
                 for (int i = this.parameter.BandpassHighCofPoint + 1; i < (cs.Length / 2); i++)
                 {
                     cs[i].R = 0;
-                    cs[cs.Length - 1 - i].R = 0;
+                    cs[cs.Length - i].R = 0;
 
                     cs[i].I = 0;
-                    cs[cs.Length - 1 - i].I = 0;
+                    cs[cs.Length - i].I = 0;
                 }
 
                 ComplexWave cComplexW = new ComplexWave(cs.Length);

@@ -195,6 +195,8 @@ namespace Logic.Tsp
             public string BrirotroHighCofName;
             [XmlElement("BrirotroLowCof")]
             public string BrirotroLowCofName;
+            [XmlElement("Type")]
+            public TspParameter.TspType Type;
 
 
             public void SetForSerialize(TspParameter input)
@@ -214,6 +216,7 @@ namespace Logic.Tsp
                 this.IsEnableBrirotro = input.IsEnableBrirotro;
                 this.BrirotroHighCofName = input.BrirotroHighCof.ToString();
                 this.BrirotroLowCofName = input.BrirotroLowCof.ToString();
+                this.Type = input.Type;
 
             }
 
@@ -236,6 +239,7 @@ namespace Logic.Tsp
                 input.IsEnableBrirotro = this.IsEnableBrirotro;
                 input.BrirotroHighCof = Frequency.Parse(this.BrirotroHighCofName);
                 input.BrirotroLowCof = Frequency.Parse(this.BrirotroLowCofName);
+                input.Type = this.Type;
             }
 
         }

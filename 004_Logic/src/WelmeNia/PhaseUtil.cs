@@ -44,9 +44,10 @@ namespace Logic.WelmeNia
         {
             double num = 0.0;
             double num2 = double.MaxValue;
+            double center = System.Math.Round((beforePhase - nowPhase) / 3.1415926535897931) * 3.1415926535897931;
             for (int i = 0; i < state.biasList.Count; i++)
             {
-                double num3 = nowPhase + state.biasList[i];
+                double num3 = nowPhase + center + state.biasList[i];
                 double num4 = System.Math.Abs(num3 - beforePhase);
                 if (num4 < num2)
                 {
