@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -107,6 +108,8 @@ namespace Tests.MainGui
             Assert.Equal(48000, wave.SamplingRate);
             Assert.Equal(48000, wave.Contents.Length);
             Assert.Equal(wave.Contents.Take(48000 - 4096), wave.Contents.Skip(4096));
+            // 枠は SG 欄の周波数の正弦
+            Assert.Equal(Math.Sin(2 * Math.PI * double.Parse(C<TextBox>("tbxSgFreq").Text) / 48000), wave.Contents[1], 5);
             Assert.Contains("録音完了", C<TextBox>("tbxDisplay").Text);
         }
 
@@ -172,6 +175,7 @@ namespace Tests.MainGui
             Call(options, "grid_CellClick", null, new DataGridViewCellEventArgs(3, 1));
             Assert.True(contents.GetGraphCh(1).IsDrawGraph);
 
+            int painted = 0;
             EventHandler choose = (s, e) =>
             {
                 FormSelectGraphLine dialog = Application.OpenForms.OfType<FormSelectGraphLine>().SingleOrDefault();
@@ -182,11 +186,28 @@ namespace Tests.MainGui
                     Field<Button>(dialog, "btnOk").PerformClick();
                 }
             };
+            // 線一覧は選んだペンで描き直す
+            Field<DataGridView>(options, "grid").CellPainting += (s, e) => painted += e.ColumnIndex == 1 && contents.GetGraphCh(0).GraphPen.Color == Color.Red ? 1 : 0;
             Application.Idle += choose;
             Call(options, "grid_CellClick", null, new DataGridViewCellEventArgs(1, 0));
             Application.Idle -= choose;
+            Application.DoEvents();
             Assert.Equal(Color.Red, contents.GetGraphCh(0).GraphPen.Color);
             Assert.Equal(3, contents.GetGraphCh(0).GraphPen.Width);
+            Assert.NotEqual(0, painted);
+
+            // 周波数軸をリニアにして最も細かい目盛りまで拡大できる
+            IGridPainter x = contents.GetGrid(GridIndex.X1);
+            x.IsLinearScale = true;
+            x.IsAutoRange = true;
+            Button zoomIn = Field<Button>(Field<object>(Field<GraphControl>(graph, "graphControl"), "gridDisplayX1"), "btnZoomIn");
+            for (int i = 0; i < 30; i++)
+            {
+                zoomIn.PerformClick();
+            }
+            List<Division> z = DivisionSetter.CreateZLinearDivList();
+            Assert.Equal(0.0001, z[0].DivUnit);
+            Assert.All(z, d => Assert.True(d.WindowRangeCount <= d.ScrollMaxCount));
         }
 
         [Fact]

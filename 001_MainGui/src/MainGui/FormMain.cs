@@ -91,8 +91,8 @@ namespace MainGui
         }
 
         /// <summary>
-        /// Shared by createTimeWave and createWaveData. The seed is time-based, so generated values
-        /// differ from run to run.
+        /// Used by createTimeWave for its noise. The seed is time-based, so generated values differ
+        /// from run to run.
         /// </summary>
         private Random random = new Random();
         /// <summary>
@@ -657,7 +657,6 @@ namespace MainGui
             {
                 double time = i / samplingRate;
                 forWaveData[i] = Math.Sin(2 * Math.PI * tmpDeltaFreq * time);
-                forWaveData[i] = random.NextDouble();
             }
 
             WaveData inputDat = new WaveData(

@@ -129,11 +129,11 @@ namespace MainGui.Graph
 
             double max = 10000000000;
             double min = -10000000000;
-            ret.Add(getDivision(0.0000001, min, max, "[ 0.1 mΩ/div ]",
+            ret.Add(getDivision(0.0001, min, max, "[ 0.1 mΩ/div ]",
                 getMiliScaleString, getMiliValueString));
-            ret.Add(getDivision(0.0000002, min, max, "[ 0.2 mΩ/div ]",
+            ret.Add(getDivision(0.0002, min, max, "[ 0.2 mΩ/div ]",
                 getMiliScaleString, getMiliValueString));
-            ret.Add(getDivision(0.0000005, min, max, "[ 0.5 mΩ/div ]",
+            ret.Add(getDivision(0.0005, min, max, "[ 0.5 mΩ/div ]",
                 getMiliScaleString, getMiliValueString));
             ret.Add(getDivision(0.001, min, max, "[ 1 mΩ/div ]",
                 getMiliScaleString, getMiliValueString));
@@ -520,7 +520,7 @@ namespace MainGui.Graph
                 }
             }
 
-            int num = (int)(Math.Ceiling((inputMax - start) / unit)) + 1;
+            double num = Math.Ceiling((inputMax - start) / unit) + 1;
             if(num < 10)
             {
                 return;
@@ -530,7 +530,7 @@ namespace MainGui.Graph
                 return;
             }
             double max = start + unit * num;
-            divList.Add(getFullDivision(10, unit, divUnitString, num, start, max, scaleDelegate, valueDelegate));
+            divList.Add(getFullDivision(10, unit, divUnitString, (int)num, start, max, scaleDelegate, valueDelegate));
         }
 
         private static Division getDivision(double unit, double min, double max, string unitString,
@@ -540,6 +540,13 @@ namespace MainGui.Graph
             ret.WindowRangeCount = 10;
             ret.DivUnit = unit;
             ret.DivUnitString = unitString;
+            if ((max - min) / unit >= int.MaxValue)
+            {
+                // 目盛り数が int に収まらない細かい目盛りでは、範囲を 0 の前後に狭める
+                double limit = unit * (int.MaxValue / 2 - 1);
+                min = Math.Max(min, -limit);
+                max = Math.Min(max, limit);
+            }
             ret.ScrollMaxCount = (int)((max - min) / ret.DivUnit) + 1;
             ret.ScrollMin = min;
             ret.ScrollMax = max;
@@ -1508,12 +1515,12 @@ namespace MainGui.Graph
 
             divList.Add(getFullDivision(10, 0.000000001, "[1e-9 / div]",
                 1000000000, 0, 1, getExpornentScaleString, getExpornentValueString));
-            divList.Add(getFullDivision(10, 0.000000050, "[5e-8 / div]",
-                20000000, 0, 1, getExpornentScaleString, getExpornentValueString));
-            divList.Add(getFullDivision(10, 0.000000020, "[2e-8 / div]",
-                50000000, 0, 1, getExpornentScaleString, getExpornentValueString));
             divList.Add(getFullDivision(10, 0.000000010, "[1e-8 / div]",
                 100000000, 0, 1, getExpornentScaleString, getExpornentValueString));
+            divList.Add(getFullDivision(10, 0.000000020, "[2e-8 / div]",
+                50000000, 0, 1, getExpornentScaleString, getExpornentValueString));
+            divList.Add(getFullDivision(10, 0.000000050, "[5e-8 / div]",
+                20000000, 0, 1, getExpornentScaleString, getExpornentValueString));
             divList.Add(getFullDivision(10, 0.000000100, "[1e-7 / div]",
                 10000000, 0, 1, getExpornentScaleString, getExpornentValueString));
             divList.Add(getFullDivision(10, 0.000001000, "[1e-6 / div]",

@@ -299,6 +299,7 @@ namespace MainGui.Graph
                         dlg.SelectedPen = unit.GraphPen;
                         if (dlg.ShowDialog() == DialogResult.OK)
                         {
+                            updateGrid();
                             noticed.Noticed();
                             saveGraphLineSettingForDebug();
                         }
