@@ -174,7 +174,7 @@ namespace GraphLib
         void changeDivisionLinear(Division toDiv)
         {
             double div_prev_mid = (windowMax - windowMin) / 2 + windowMin;
-            int div_mid_count = (int)((div_prev_mid - scrollMin) / toDiv.DivUnit);
+            int div_mid_count = (int)Math.Max(Math.Min((div_prev_mid - toDiv.ScrollMin) / toDiv.DivUnit, toDiv.ScrollMaxCount), 0);
             int div_mid_count1 = div_mid_count + 1;
             double div_down = div_mid_count * toDiv.DivUnit + toDiv.ScrollMin;
             double div_up = div_mid_count1 * toDiv.DivUnit + toDiv.ScrollMin;

@@ -199,10 +199,11 @@ namespace Tests.MainGui
             // 周波数軸をリニアにして最も細かい目盛りまで拡大できる
             IGridPainter x = contents.GetGrid(GridIndex.X1);
             x.IsLinearScale = true;
-            x.IsAutoRange = true;
             Button zoomIn = Field<Button>(Field<object>(Field<GraphControl>(graph, "graphControl"), "gridDisplayX1"), "btnZoomIn");
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < 60; i++)
             {
+                // 初期表示 (中央 5 MHz) から、次に自動レンジから
+                if (i == 30) x.IsAutoRange = true;
                 zoomIn.PerformClick();
             }
             List<Division> z = DivisionSetter.CreateZLinearDivList();

@@ -543,7 +543,7 @@ namespace MainGui.Graph
             if ((max - min) / unit >= int.MaxValue)
             {
                 // 目盛り数が int に収まらない細かい目盛りでは、範囲を 0 の前後に狭める
-                double limit = unit * (int.MaxValue / 2 - 1);
+                double limit = unit * (int.MaxValue / 4);
                 min = Math.Max(min, -limit);
                 max = Math.Min(max, limit);
             }
