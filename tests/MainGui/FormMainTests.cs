@@ -223,6 +223,8 @@ namespace Tests.MainGui
         {
             File.Copy("/bin/sleep", "Sg");
             Process sg = Process.Start(Path.GetFullPath("Sg"), "30");
+            // exec を終えて名前が Sg になるまで待つ
+            while (Process.GetProcessesByName("Sg").Length == 0) System.Threading.Thread.Sleep(10);
             form.Close();
             Assert.True(sg.WaitForExit(5000));
         }
