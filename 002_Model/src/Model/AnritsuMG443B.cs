@@ -12,7 +12,7 @@ namespace Model
         /// <summary>
         /// GPIB通信用オブジェクト
         /// </summary>
-        private Ivi.Visa.Interop.FormattedIO488 dmm;
+        private Ivi.Visa.Interop.FormattedIO488 gpib;
 
         const string gpibAddress = "GPIB::1";
 
@@ -33,7 +33,7 @@ namespace Model
 
         public AnritsuMG443B()
         {
-            dmm = new FormattedIO488Class();
+            gpib = new FormattedIO488Class();
         }
 
         public void Open()
@@ -41,7 +41,7 @@ namespace Model
             try
             {
                 ResourceManager rm = new ResourceManagerClass();
-                dmm.IO = (IMessage)rm.Open(gpibAddress, AccessMode.NO_LOCK, 2000, "");
+                gpib.IO = (IMessage)rm.Open(gpibAddress, AccessMode.NO_LOCK, 2000, "");
             }
             catch (System.SystemException e)
             {
@@ -51,7 +51,7 @@ namespace Model
 
         public void Close()
         {
-            dmm.IO.Close();
+            gpib.IO.Close();
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace Model
             {
                 throw new AnritsuMG443BException("周波数設定範囲外エラー：" + freq.ToString(), null);
             }
-            dmm.WriteString("FQ," + freq.ToString() + "\r\n", true);
+            gpib.WriteString("FQ," + freq.ToString() + "\r\n", true);
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Model
         public void SetLevel(double dB)
         {
             int count = (int)Math.Round(dB / 0.01);
-            dmm.WriteString("LV," + count.ToString() + "\r\n", true);
+            gpib.WriteString("LV," + count.ToString() + "\r\n", true);
         }
 
         /// <summary>
@@ -86,10 +86,10 @@ namespace Model
             switch (unit)
             {
                 case LevelUnit.dBm:
-                    dmm.WriteString("DB,1\r\n", true);
+                    gpib.WriteString("DB,1\r\n", true);
                     break;
                 case LevelUnit.dB:
-                    dmm.WriteString("DB,2\r\n", true);
+                    gpib.WriteString("DB,2\r\n", true);
                     break;
                 default:
                     throw new AnritsuMG443BException("不正なLevelUnitの指定：" + unit.ToString(), null);
@@ -105,22 +105,22 @@ namespace Model
             switch (z)
             {
                 case OutputImpedance.Unbalanced50:
-                    dmm.WriteString("OI,1\r\n", true);
+                    gpib.WriteString("OI,1\r\n", true);
                     break;
                 case OutputImpedance.Unbalanced75:
-                    dmm.WriteString("OI,2\r\n", true);
+                    gpib.WriteString("OI,2\r\n", true);
                     break;
                 case OutputImpedance.Balanced75:
-                    dmm.WriteString("OI,3\r\n", true);
+                    gpib.WriteString("OI,3\r\n", true);
                     break;
                 case OutputImpedance.Balanced135:
-                    dmm.WriteString("OI,4\r\n", true);
+                    gpib.WriteString("OI,4\r\n", true);
                     break;
                 case OutputImpedance.Balanced150:
-                    dmm.WriteString("OI,5\r\n", true);
+                    gpib.WriteString("OI,5\r\n", true);
                     break;
                 case OutputImpedance.Balanced600:
-                    dmm.WriteString("OI,6\r\n", true);
+                    gpib.WriteString("OI,6\r\n", true);
                     break;
                 default:
                     throw new AnritsuMG443BException("不正なOutputImpedanceの指定：" + z.ToString(), null);
