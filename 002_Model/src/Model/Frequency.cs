@@ -68,8 +68,7 @@ namespace Model
         /// <returns></returns>
         public double GetFrequency(FrequencyUnit unit)
         {
-            double value = frequencyValueHz / unit.Coefficient;
-            return value;
+            return frequencyValueHz / unit.Coefficient;
         }
 
         /// <summary>
@@ -78,8 +77,7 @@ namespace Model
         /// <returns></returns>
         public double GetValueOnUnit()
         {
-            double value = frequencyValueHz / unit.Coefficient;
-            return value;
+            return frequencyValueHz / unit.Coefficient;
         }
 
         /// <summary>
@@ -105,8 +103,7 @@ namespace Model
 
         public override string ToString()
         {
-            string str = (frequencyValueHz / unit.Coefficient).ToString() + " " + unit.ToString();
-            return str;
+            return (frequencyValueHz / unit.Coefficient).ToString() + " " + unit.ToString();
         }
 
         /// <summary>
@@ -117,8 +114,7 @@ namespace Model
         public string ToString(string format)
         {
             // format applies to the number only; the unit name is appended after a space.
-            string str = (frequencyValueHz / unit.Coefficient).ToString(format) + " " + unit.ToString();
-            return str;
+            return (frequencyValueHz / unit.Coefficient).ToString(format) + " " + unit.ToString();
         }
 
 
@@ -130,10 +126,10 @@ namespace Model
                 // Expects the number and unit split by one space. A missing part, a number that
                 // fails double.Parse, or a unit that FrequencyUnit.Parse rejects all end as an
                 // ArgumentException with the cause inside.
-                var array = s.Split(' ');
-                var a = double.Parse(array[0]);
-                FrequencyUnit b = FrequencyUnit.Parse(array[1]);
-                return new Frequency(a, b);
+                var parts = s.Split(' ');
+                var value = double.Parse(parts[0]);
+                FrequencyUnit unit = FrequencyUnit.Parse(parts[1]);
+                return new Frequency(value, unit);
             }
             catch (Exception e)
             {
