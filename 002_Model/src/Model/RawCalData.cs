@@ -97,8 +97,7 @@ namespace Model
             {
                 variance += Math.Pow(meas[i] - average, 2);
             }
-            double result = Math.Sqrt(variance / meas.Length);
-            return result;
+            return Math.Sqrt(variance / meas.Length);
         }
     }
 }

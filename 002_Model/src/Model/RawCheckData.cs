@@ -47,9 +47,7 @@ namespace Model
                 total = total + Math.Pow(meas[i] - avr, 2.0);
             }
 
-            double ans = Math.Sqrt(total / meas.Length);
-
-            return ans;
+            return Math.Sqrt(total / meas.Length);
         }
     }
 }

@@ -242,8 +242,7 @@ namespace Model
                 sum += item;
             }
 
-            var ave = sum / length;
-            return ave;
+            return sum / length;
         }
     }
 }

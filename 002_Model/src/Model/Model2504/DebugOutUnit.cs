@@ -70,8 +70,7 @@ namespace Model.Model2504
             // データ
             for (int i = 0; i < this.DataCount; i++)
             {
-                var a = Address;
-                buff.Add(a);
+                buff.Add(Address);
                 buff.Add(this.low);
                 buff.Add(this.high);
             }
@@ -86,8 +85,7 @@ namespace Model.Model2504
             // ストローブL（アドレスそのまま）
             for (int i = 0; i < this.StrobeLCount; i++)
             {
-                var aDelay = Address;
-                buff.Add(aDelay);
+                buff.Add(Address);
                 buff.Add(this.low);
                 buff.Add(this.high);
             }

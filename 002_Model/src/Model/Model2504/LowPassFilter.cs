@@ -44,8 +44,7 @@ namespace Model.Model2504
 
         public Frequency ToFrequency()
         {
-            var frequency = new Frequency(Value, FrequencyUnit.Hz);
-            return frequency;
+            return new Frequency(Value, FrequencyUnit.Hz);
         }
 
         private string name;
