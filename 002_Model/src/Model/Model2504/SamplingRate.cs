@@ -29,131 +29,131 @@ namespace Model.Model2504
         /// <summary>
         /// 8.192MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate8_192MHz =  new SamplingRate("8.192MHz", true, false, 8.192 * 1000 * 1000,(ushort)128);
+        public static readonly SamplingRate Rate8_192MHz =  new SamplingRate("8.192MHz", true, false, 8.192 * 1000 * 1000,128);
         /// <summary>
         /// 4.096MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate4_096MHz =  new SamplingRate("4.096MHz", true, false, 4.096 * 1000 * 1000, (ushort)129);
+        public static readonly SamplingRate Rate4_096MHz =  new SamplingRate("4.096MHz", true, false, 4.096 * 1000 * 1000, 129);
         /// <summary>
         /// 2.048MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate2_048MHz =  new SamplingRate("2.048MHz", true, false, 2.048 * 1000 * 1000, (ushort)130);
+        public static readonly SamplingRate Rate2_048MHz =  new SamplingRate("2.048MHz", true, false, 2.048 * 1000 * 1000, 130);
         /// <summary>
         /// 1.024MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate1_024MHz =  new SamplingRate("1.024MHz", true, false, 1.024 * 1000 * 1000, (ushort)131);
+        public static readonly SamplingRate Rate1_024MHz =  new SamplingRate("1.024MHz", true, false, 1.024 * 1000 * 1000, 131);
         /// <summary>
         /// 512kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate0_512MHz =  new SamplingRate("512kHz", true, false, 512 * 1000, (ushort)132);
+        public static readonly SamplingRate Rate0_512MHz =  new SamplingRate("512kHz", true, false, 512 * 1000, 132);
         /// <summary>
         /// 256kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate256kHz =    new SamplingRate("256kHz", true, false, 256 * 1000, (ushort) 133);
+        public static readonly SamplingRate Rate256kHz =    new SamplingRate("256kHz", true, false, 256 * 1000, 133);
         /// <summary>
         /// 128kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate128kHz =    new SamplingRate("128kHz", true, false, 128 * 1000, (ushort)134);
+        public static readonly SamplingRate Rate128kHz =    new SamplingRate("128kHz", true, false, 128 * 1000, 134);
         /// <summary>
         /// 64kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate64kHz =     new SamplingRate("64kHz", true, false, 64 * 1000, (ushort) 135);
+        public static readonly SamplingRate Rate64kHz =     new SamplingRate("64kHz", true, false, 64 * 1000, 135);
         /// <summary>
         /// 32kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate32kHz =     new SamplingRate("32kHz", true, false, 32 * 1000, (ushort)136);
+        public static readonly SamplingRate Rate32kHz =     new SamplingRate("32kHz", true, false, 32 * 1000, 136);
         /// <summary>
         /// 16kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate  Rate16kHz =      new SamplingRate("16kHz", true, false, 16 * 1000, (ushort) 137);
+        public static readonly SamplingRate  Rate16kHz =      new SamplingRate("16kHz", true, false, 16 * 1000, 137);
         /// <summary>
         /// 8.192kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate8_192kHz =  new SamplingRate("8.192kHz", true, false, 8.192 * 1000, (ushort) 138);
+        public static readonly SamplingRate Rate8_192kHz =  new SamplingRate("8.192kHz", true, false, 8.192 * 1000, 138);
         /// <summary>
         /// 4.096kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate4_096kHz =  new SamplingRate("4.096kHz", true, false, 4.096 * 1000, (ushort)139);
+        public static readonly SamplingRate Rate4_096kHz =  new SamplingRate("4.096kHz", true, false, 4.096 * 1000, 139);
         /// <summary>
         /// 2.048kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate2_048kHz =  new SamplingRate("2.048kHz", true, false, 2.048 * 1000, (ushort)140);
+        public static readonly SamplingRate Rate2_048kHz =  new SamplingRate("2.048kHz", true, false, 2.048 * 1000, 140);
         /// <summary>
         /// 1.024kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate1_024kHz =  new SamplingRate("1.024kHz", true, false, 1.024 * 1000, (ushort)141);
+        public static readonly SamplingRate Rate1_024kHz =  new SamplingRate("1.024kHz", true, false, 1.024 * 1000, 141);
         /// <summary>
         /// 512Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate512Hz =     new SamplingRate("512Hz", true, false, 512, (ushort) 142);
+        public static readonly SamplingRate Rate512Hz =     new SamplingRate("512Hz", true, false, 512, 142);
         /// <summary>
         /// 256Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate256Hz =     new SamplingRate("256Hz", true, false, 256, (ushort)143);
+        public static readonly SamplingRate Rate256Hz =     new SamplingRate("256Hz", true, false, 256, 143);
         /// <summary>
         /// 6.144MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate6_144MHz =  new SamplingRate("6.144MHz", true, true, 6.144 * 1000 * 1000 ,(ushort)0);
+        public static readonly SamplingRate Rate6_144MHz =  new SamplingRate("6.144MHz", true, true, 6.144 * 1000 * 1000 ,0);
         /// <summary>
         /// 3.072MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate3_072MHz =  new SamplingRate("3.072MHz", true, true, 3.072 * 1000 * 1000, (ushort)1);
+        public static readonly SamplingRate Rate3_072MHz =  new SamplingRate("3.072MHz", true, true, 3.072 * 1000 * 1000, 1);
         /// <summary>
         /// 1.536MHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate1_536MHz =  new SamplingRate("1.536MHz", true, true, 1.536 * 1000 * 1000, (ushort)2);
+        public static readonly SamplingRate Rate1_536MHz =  new SamplingRate("1.536MHz", true, true, 1.536 * 1000 * 1000, 2);
         /// <summary>
         /// 768kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate768kHz =  new SamplingRate("768kHz", true, true, 768 * 1000, (ushort)3);
+        public static readonly SamplingRate Rate768kHz =  new SamplingRate("768kHz", true, true, 768 * 1000, 3);
         /// <summary>
         /// 384kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate384kHz =  new SamplingRate("384kHz", true, true, 384 * 1000, (ushort)4);
+        public static readonly SamplingRate Rate384kHz =  new SamplingRate("384kHz", true, true, 384 * 1000, 4);
         /// <summary>
         /// 192kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate192kHz =  new SamplingRate("192kHz", true, true, 192 * 1000, (ushort) 5);
+        public static readonly SamplingRate Rate192kHz =  new SamplingRate("192kHz", true, true, 192 * 1000, 5);
         /// <summary>
         /// 96kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate96kHz =  new SamplingRate("96kHz", true, true, 96 * 1000, (ushort)6);
+        public static readonly SamplingRate Rate96kHz =  new SamplingRate("96kHz", true, true, 96 * 1000, 6);
         /// <summary>
         /// 48kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate48kHz =  new SamplingRate("48kHz", true, true,48 * 1000, (ushort) 7);
+        public static readonly SamplingRate Rate48kHz =  new SamplingRate("48kHz", true, true,48 * 1000, 7);
         /// <summary>
         /// 24kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate24kHz =  new SamplingRate("24kHz", true, true, 24 * 1000, (ushort)8);
+        public static readonly SamplingRate Rate24kHz =  new SamplingRate("24kHz", true, true, 24 * 1000, 8);
         /// <summary>
         /// 12kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate12kHz =  new SamplingRate("12kHz", true, true, 12 * 1000, (ushort)9);
+        public static readonly SamplingRate Rate12kHz =  new SamplingRate("12kHz", true, true, 12 * 1000, 9);
         /// <summary>
         /// 6kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate6kHz =  new SamplingRate("6kHz", true, true, 6000,(ushort)10);
+        public static readonly SamplingRate Rate6kHz =  new SamplingRate("6kHz", true, true, 6000,10);
         /// <summary>
         /// 3kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate3kHz = new SamplingRate("3kHz", true, true, 3000, (ushort)11);
+        public static readonly SamplingRate Rate3kHz = new SamplingRate("3kHz", true, true, 3000, 11);
         /// <summary>
         /// 1.5kHzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate1_5kHz =  new SamplingRate("1.5kHz", true, true, 1.5 * 1000,(ushort)12 );
+        public static readonly SamplingRate Rate1_5kHz =  new SamplingRate("1.5kHz", true, true, 1.5 * 1000,12 );
         /// <summary>
         /// 750Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate750kHz =  new SamplingRate("750Hz", true, true, 750,(ushort)13);
+        public static readonly SamplingRate Rate750kHz =  new SamplingRate("750Hz", true, true, 750,13);
         /// <summary>
         /// 375Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate375Hz =  new SamplingRate("375Hz", true, true, 375 ,(ushort)14);
+        public static readonly SamplingRate Rate375Hz =  new SamplingRate("375Hz", true, true, 375 ,14);
         /// <summary>
         /// 187.5Hzの正確な表現
         /// </summary>
-        public static readonly SamplingRate Rate187_5Hz = new SamplingRate("187.5Hz", true, true, 187.5,(ushort)15);
+        public static readonly SamplingRate Rate187_5Hz = new SamplingRate("187.5Hz", true, true, 187.5,15);
 
         /// <summary>
         /// Debug rates are flagged as not for device use, so they sit only in the all table: Parse
@@ -264,8 +264,8 @@ namespace Model.Model2504
         {
             // 143 is binary 10001111, so the mask keeps bit 7 and the low four bits: 0x17 (23)
             // masks to 7 and gives 48 kHz, while 0x85 (133) is left as 133 and gives 256 kHz.
-            int m = 143;
-            int maskedCode = m & code;
+            int mask = 143;
+            int maskedCode = mask & code;
             // Every masked value lies in 0 to 15 or 128 to 143, and each of those is the code of
             // exactly one device-use rate.
             foreach (SamplingRate s in all.Values)
