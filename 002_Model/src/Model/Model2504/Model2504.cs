@@ -235,7 +235,7 @@ namespace Model.Model2504
             writeCommand(sendCommand, "SendData開始コマンド");
 
 
-            int length = (int)data.Length;
+            int length = data.Length;
 
             //転送受:出力では出力データのサイズ
             bool isNormal;
@@ -363,10 +363,10 @@ namespace Model.Model2504
         public void WriteSamplingRate(SamplingRate samplingRate)
         {
             lastSamplingRate = samplingRate;
-            ushort lpf = lastSamplingRate.Code;
-            lpf += lastLpf.Code;
+            ushort rateCode = lastSamplingRate.Code;
+            rateCode += lastLpf.Code;
 
-            WriteRegister(Register2504.RATE, lpf);
+            WriteRegister(Register2504.RATE, rateCode);
         }
 
 
@@ -374,10 +374,10 @@ namespace Model.Model2504
         public void WriteLpf(LowPassFilter lpf)
         {
             lastLpf = lpf;
-            ushort lpf2 = lastSamplingRate.Code;
-            lpf2 += lastLpf.Code;
+            ushort rateCode = lastSamplingRate.Code;
+            rateCode += lastLpf.Code;
 
-            WriteRegister(Register2504.RATE, lpf2);
+            WriteRegister(Register2504.RATE, rateCode);
         }
 
         public override void WriteRegister(Register2504 reg, ushort value)
@@ -714,20 +714,18 @@ namespace Model.Model2504
 
         public void SetWaitOnReadMemory(bool pulseWidth2Clock, int countUp)
         {
-            int value2 = 0;
-            value2 = countUp & 0x7F;
-            if (pulseWidth2Clock) value2 += 0x80;
+            int regValue = 0;
+            regValue = countUp & 0x7F;
+            if (pulseWidth2Clock) regValue += 0x80;
 
-            WriteMax2Register(Max2Register.RegB, (byte)value2);
+            WriteMax2Register(Max2Register.RegB, (byte)regValue);
 
         }
 
         public byte[] ReadMemoryNoCheck(Register2504 reg, int readLength)
         {
             int length = 512 * (((readLength * 2 + 3) / 512) + 1);    //ヘッダ4バイト込みで512バイト単位に切り上げ
-            byte[] relDataFull = ReceiveData(length);
-
-            return relDataFull;
+            return ReceiveData(length);
 
         }
 
@@ -789,12 +787,12 @@ namespace Model.Model2504
 
         public void SetWaitOnWriteMemory(bool pulseWidth2Clock, int countUp)
         {
-            int value2 = 0;
-            value2 = countUp & 0x7F;
-            if (pulseWidth2Clock) value2 += 0x80;
+            int regValue = 0;
+            regValue = countUp & 0x7F;
+            if (pulseWidth2Clock) regValue += 0x80;
 
 
-            WriteMax2Register(Max2Register.RegA, (byte)value2);
+            WriteMax2Register(Max2Register.RegA, (byte)regValue);
 
         }
 
