@@ -96,14 +96,14 @@ namespace Model
         {
             get
             {
-                string ioEnableFolderPath = System.Windows.Forms.Application.StartupPath + @"\Data\System\Cal";
+                string calFolderPath = System.Windows.Forms.Application.StartupPath + @"\Data\System\Cal";
                 // Checked on every read and created when missing, together with any missing parent
                 // folders, so callers can write into the returned path at once.
-                if (!System.IO.Directory.Exists(ioEnableFolderPath))
+                if (!System.IO.Directory.Exists(calFolderPath))
                 {
-                    System.IO.Directory.CreateDirectory(ioEnableFolderPath);
+                    System.IO.Directory.CreateDirectory(calFolderPath);
                 }
-                return ioEnableFolderPath;
+                return calFolderPath;
             }
         }
         public static string CheckPath // アプリの場所\Data\System\Check
@@ -111,12 +111,12 @@ namespace Model
             get
             {
                 // Follows the same create-on-read rule as CalPath, for the Check folder.
-                string ioEnableFolderPath = System.Windows.Forms.Application.StartupPath + @"\Data\System\Check";
-                if (!System.IO.Directory.Exists(ioEnableFolderPath))
+                string checkFolderPath = System.Windows.Forms.Application.StartupPath + @"\Data\System\Check";
+                if (!System.IO.Directory.Exists(checkFolderPath))
                 {
-                    System.IO.Directory.CreateDirectory(ioEnableFolderPath);
+                    System.IO.Directory.CreateDirectory(checkFolderPath);
                 }
-                return ioEnableFolderPath;
+                return checkFolderPath;
             }
         }
 
