@@ -6,7 +6,6 @@
  * entries in declaration order, so GetAll returns every entry once any static member is first
  * used.
  */
-using Model.Model2504;
 using System.Collections.Generic;
 
 namespace Model.Model2504
