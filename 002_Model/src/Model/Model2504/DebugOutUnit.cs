@@ -15,8 +15,7 @@ namespace Model.Model2504
         {
             get
             {
-                int i = (this.high << 8) | this.low;
-                return (ushort)i;
+                return (ushort)((this.high << 8) | this.low);
             }
             set
             {

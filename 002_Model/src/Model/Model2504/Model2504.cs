@@ -576,9 +576,7 @@ namespace Model.Model2504
 
 
             int i0 = shift + 4;
-            ushort data = (ushort)((rel[i0 + 1] << 8) | rel[i0]);
-
-            return data;
+            return (ushort)((rel[i0 + 1] << 8) | rel[i0]);
         }
 
         public void DebugEp6In()
@@ -655,8 +653,7 @@ namespace Model.Model2504
             byte datA = rel[i0];
             byte datB = rel[i0 + 1];
 
-            ushort data = (ushort)(datB * 256 + datA);
-            return data;
+            return (ushort)(datB * 256 + datA);
         }
 
 
