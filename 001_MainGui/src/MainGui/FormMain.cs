@@ -126,7 +126,7 @@ namespace MainGui
                     "歪み解析");
 
                 // Application.Exit does not end this method, so the remaining lines still run. The
-                // check at 106 keeps SelectedIndex from being set on an empty list.
+                // check below keeps SelectedIndex from being set on an empty list.
                 Application.Exit();
             }
 
@@ -403,11 +403,11 @@ namespace MainGui
                 }
                 else
                 {
-                    using (var sfd = new OpenFileDialog())
+                    using (var ofd = new OpenFileDialog())
                     {
-                        if (DialogResult.OK == sfd.ShowDialog())
+                        if (DialogResult.OK == ofd.ShowDialog())
                         {
-                            fftWav(sfd.FileName, logBaseShift);
+                            fftWav(ofd.FileName, logBaseShift);
                             printLine("FFT完了");
                         }
                     }
@@ -649,14 +649,14 @@ namespace MainGui
             int fftPointsPow2 = (int)nudFftPointsBit.Value;
             int fftPoints = (int)Math.Pow(2, fftPointsPow2);
 
-            double tmpDeltaFreq = double.Parse(tbxSgFreq.Text);
+            double sgFreq = double.Parse(tbxSgFreq.Text);
             // 添字x[i]より時刻t[秒]を求める式  t=iΔt
             double[] forWaveData = new double[fftPoints];
             double samplingRate = (double)nudSamplingRate.Value * 1000;
             for (int i = 0; i < forWaveData.Length; i++)
             {
                 double time = i / samplingRate;
-                forWaveData[i] = Math.Sin(2 * Math.PI * tmpDeltaFreq * time);
+                forWaveData[i] = Math.Sin(2 * Math.PI * sgFreq * time);
             }
 
             WaveData inputDat = new WaveData(
