@@ -520,17 +520,17 @@ namespace MainGui.Graph
                 }
             }
 
-            double num = Math.Ceiling((inputMax - start) / unit) + 1;
-            if(num < 10)
+            double scrollCount = Math.Ceiling((inputMax - start) / unit) + 1;
+            if(scrollCount < 10)
             {
                 return;
             }
-            if (num >= int.MaxValue)
+            if (scrollCount >= int.MaxValue)
             {
                 return;
             }
-            double max = start + unit * num;
-            divList.Add(getFullDivision(10, unit, divUnitString, (int)num, start, max, scaleDelegate, valueDelegate));
+            double max = start + unit * scrollCount;
+            divList.Add(getFullDivision(10, unit, divUnitString, (int)scrollCount, start, max, scaleDelegate, valueDelegate));
         }
 
         private static Division getDivision(double unit, double min, double max, string unitString,
@@ -1323,12 +1323,12 @@ namespace MainGui.Graph
 
             List<Division> divList = new List<Division>();
 
-            double max = 10;
-            double min = 100000;
-            divList.Add(getFullLogDivision(1, 10, "", 4, max, min, scaleDel, valueDel));
-            divList.Add(getFullLogDivision(2, 10, "", 4, max, min, scaleDel, valueDel));
-            divList.Add(getFullLogDivision(3, 10, "", 4, max, min, scaleDel, valueDel));
-            divList.Add(getFullLogDivision(4, 10, "", 4, max, min, scaleDel, valueDel));
+            double min = 10;
+            double max = 100000;
+            divList.Add(getFullLogDivision(1, 10, "", 4, min, max, scaleDel, valueDel));
+            divList.Add(getFullLogDivision(2, 10, "", 4, min, max, scaleDel, valueDel));
+            divList.Add(getFullLogDivision(3, 10, "", 4, min, max, scaleDel, valueDel));
+            divList.Add(getFullLogDivision(4, 10, "", 4, min, max, scaleDel, valueDel));
 
             return divList;
         }
