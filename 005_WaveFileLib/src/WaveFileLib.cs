@@ -129,8 +129,7 @@ namespace WaveFileLib
                 }
                 else
                 {
-                    var ret = (double)Contents.Length / (double)SamplingRate;
-                    return ret;
+                    return (double)Contents.Length / (double)SamplingRate;
                 }
             }
         }
