@@ -421,33 +421,33 @@ namespace WaveFileLib
                 header.SetLength(Contents.Length);
                 writer.Write(header.CreateBytes());
 
-                byte[] temp = new byte[header.BlockSize * Contents.Length];
+                byte[] sampleBytes = new byte[header.BlockSize * Contents.Length];
                 for (int i = 0; i < Contents.Length; i++)
                 {
                     if (0 <= Contents[i])
                     {
-                        var temp0 = (int)(MaxValue24 * Contents[i]);
-                        byte temp1 = (byte)(temp0 & 0xFF);
-                        byte temp2 = (byte)((temp0 & 0xFF00) >> 8);
-                        byte temp3 = (byte)((temp0 & 0xFF0000) >> 16);
-                        temp[3 * i] = temp1;
-                        temp[3 * i + 1] = temp2;
-                        temp[3 * i + 2] = temp3;
+                        var sample = (int)(MaxValue24 * Contents[i]);
+                        byte low = (byte)(sample & 0xFF);
+                        byte middle = (byte)((sample & 0xFF00) >> 8);
+                        byte high = (byte)((sample & 0xFF0000) >> 16);
+                        sampleBytes[3 * i] = low;
+                        sampleBytes[3 * i + 1] = middle;
+                        sampleBytes[3 * i + 2] = high;
                     }
                     else
                     {
                         var absValue = (int)((-1.0) * MaxValue24 * Contents[i]);
                         // 2の補数
-                        var temp0 = ~absValue + 1;
-                        byte temp1 = (byte)(temp0 & 0xFF);
-                        byte temp2 = (byte)((temp0 & 0xFF00) >> 8);
-                        byte temp3 = (byte)((temp0 & 0xFF0000) >> 16);
-                        temp[3 * i] = temp1;
-                        temp[3 * i + 1] = temp2;
-                        temp[3 * i + 2] = temp3;
+                        var sample = ~absValue + 1;
+                        byte low = (byte)(sample & 0xFF);
+                        byte middle = (byte)((sample & 0xFF00) >> 8);
+                        byte high = (byte)((sample & 0xFF0000) >> 16);
+                        sampleBytes[3 * i] = low;
+                        sampleBytes[3 * i + 1] = middle;
+                        sampleBytes[3 * i + 2] = high;
                     }
                 }
-                writer.Write(temp);
+                writer.Write(sampleBytes);
             }
         }
 
@@ -473,17 +473,17 @@ namespace WaveFileLib
                 double[] contents = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    var temp0 = bytes[header.BlockSize * i];
-                    var temp1 = bytes[header.BlockSize * i + 1];
-                    var temp2 = bytes[header.BlockSize * i + 2];
-                    var temp = temp0 + (temp1 << 8) + (temp2 << 16);
+                    var low = bytes[header.BlockSize * i];
+                    var middle = bytes[header.BlockSize * i + 1];
+                    var high = bytes[header.BlockSize * i + 2];
+                    var sample = low + (middle << 8) + (high << 16);
                     // 24bitは最上位bitが符号bit
-                    if (!(temp < 8388608))
+                    if (!(sample < 8388608))
                     {
                         // 2の補数
-                        temp = temp - 16777216;
+                        sample = sample - 16777216;
                     }
-                    contents[i] = temp / MaxValue24;
+                    contents[i] = sample / MaxValue24;
                 }
                 SetWaveContents((int)header.SampleRate, contents);
             }
@@ -500,25 +500,25 @@ namespace WaveFileLib
             {
                 if (0 <= Contents[i])
                 {
-                    var temp0 = (int)(MaxValue24 * Contents[i]);
-                    byte temp1 = (byte)(temp0 & 0xFF);
-                    byte temp2 = (byte)((temp0 & 0xFF00) >> 8);
-                    byte temp3 = (byte)((temp0 & 0xFF0000) >> 16);
-                    ret.Add(temp1);
-                    ret.Add(temp2);
-                    ret.Add(temp3);
+                    var sample = (int)(MaxValue24 * Contents[i]);
+                    byte low = (byte)(sample & 0xFF);
+                    byte middle = (byte)((sample & 0xFF00) >> 8);
+                    byte high = (byte)((sample & 0xFF0000) >> 16);
+                    ret.Add(low);
+                    ret.Add(middle);
+                    ret.Add(high);
                 }
                 else
                 {
                     var absValue = (int)((-1.0) * MaxValue24 * Contents[i]);
                     // 2の補数
-                    var temp0 = ~absValue + 1;
-                    byte temp1 = (byte)(temp0 & 0xFF);
-                    byte temp2 = (byte)((temp0 & 0xFF00) >> 8);
-                    byte temp3 = (byte)((temp0 & 0xFF0000) >> 16);
-                    ret.Add(temp1);
-                    ret.Add(temp2);
-                    ret.Add(temp3);
+                    var sample = ~absValue + 1;
+                    byte low = (byte)(sample & 0xFF);
+                    byte middle = (byte)((sample & 0xFF00) >> 8);
+                    byte high = (byte)((sample & 0xFF0000) >> 16);
+                    ret.Add(low);
+                    ret.Add(middle);
+                    ret.Add(high);
                 }
             }
             return ret.ToArray();
