@@ -667,8 +667,8 @@ namespace WaveFileLib
 
                 for (int i = 0; i < Contents.Length; i++)
                 {
-                    short temp = (short)(short.MaxValue * Contents[i]);
-                    writer.Write(BitConverter.GetBytes(temp));
+                    short sample = (short)(short.MaxValue * Contents[i]);
+                    writer.Write(BitConverter.GetBytes(sample));
                 }
             }
         }
@@ -695,8 +695,8 @@ namespace WaveFileLib
                 double[] contents = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    short temp = BitConverter.ToInt16(bytes, header.BlockSize * i);
-                    contents[i] = temp / (double)short.MaxValue;
+                    short sample = BitConverter.ToInt16(bytes, header.BlockSize * i);
+                    contents[i] = sample / (double)short.MaxValue;
                 }
                 SetWaveContents((int)header.SampleRate, contents);
             }
