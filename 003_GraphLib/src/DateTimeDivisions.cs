@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GraphLib;
 
 
 namespace GraphLib
@@ -97,50 +96,49 @@ namespace GraphLib
         private DateTime getScrollMinDateTime(DateTime firstDateTime, TimeSpan unit)
         {
             DateTime result = default(DateTime);
-            TimeSpan TimeSpan = new TimeSpan(0, 0, 1);
-            TimeSpan TimeSpan2 = new TimeSpan(0, 1, 0);
-            TimeSpan TimeSpan3 = new TimeSpan(1, 0, 0);
-            TimeSpan TimeSpan4 = new TimeSpan(1, 0, 0, 0);
-            if (unit < TimeSpan2)
+            TimeSpan oneMinute = new TimeSpan(0, 1, 0);
+            TimeSpan oneHour = new TimeSpan(1, 0, 0);
+            TimeSpan oneDay = new TimeSpan(1, 0, 0, 0);
+            if (unit < oneMinute)
             {
-                DateTime t = firstDateTime - new TimeSpan(0, 0, firstDateTime.Second);
-                TimeSpan timeSpan = new TimeSpan(0, 0, 0);
+                DateTime minuteStart = firstDateTime - new TimeSpan(0, 0, firstDateTime.Second);
+                TimeSpan offset = new TimeSpan(0, 0, 0);
                 while (true)
                 {
-                    if (t + timeSpan <= firstDateTime)
+                    if (minuteStart + offset <= firstDateTime)
                     {
-                        result = t + timeSpan;
-                        timeSpan += unit;
+                        result = minuteStart + offset;
+                        offset += unit;
                         continue;
                     }
                     return result;
                 }
             }
-            if (unit < TimeSpan3)
+            if (unit < oneHour)
             {
-                DateTime t2 = firstDateTime - new TimeSpan(0, firstDateTime.Minute, firstDateTime.Second);
-                TimeSpan timeSpan2 = new TimeSpan(0, 0, 0);
+                DateTime hourStart = firstDateTime - new TimeSpan(0, firstDateTime.Minute, firstDateTime.Second);
+                TimeSpan offset = new TimeSpan(0, 0, 0);
                 while (true)
                 {
-                    if (t2 + timeSpan2 <= firstDateTime)
+                    if (hourStart + offset <= firstDateTime)
                     {
-                        result = t2 + timeSpan2;
-                        timeSpan2 += unit;
+                        result = hourStart + offset;
+                        offset += unit;
                         continue;
                     }
                     return result;
                 }
             }
-            if (unit < TimeSpan4)
+            if (unit < oneDay)
             {
-                DateTime t3 = firstDateTime - new TimeSpan(firstDateTime.Hour, firstDateTime.Minute, firstDateTime.Second);
-                TimeSpan timeSpan3 = new TimeSpan(0, 0, 0);
+                DateTime dayStart = firstDateTime - new TimeSpan(firstDateTime.Hour, firstDateTime.Minute, firstDateTime.Second);
+                TimeSpan offset = new TimeSpan(0, 0, 0);
                 while (true)
                 {
-                    if (t3 + timeSpan3 <= firstDateTime)
+                    if (dayStart + offset <= firstDateTime)
                     {
-                        result = t3 + timeSpan3;
-                        timeSpan3 += unit;
+                        result = dayStart + offset;
+                        offset += unit;
                         continue;
                     }
                     return result;
