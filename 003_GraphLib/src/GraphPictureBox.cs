@@ -39,7 +39,7 @@ namespace GraphLib
         {
             var contextMenu = new ContextMenuStrip();
 
-            contextMenu.Opening += (object e, System.ComponentModel.CancelEventArgs g) =>
+            contextMenu.Opening += (object sender, System.ComponentModel.CancelEventArgs args) =>
             {
                 if (this.mouseState == MouseState.Selected)
                 {
@@ -54,13 +54,13 @@ namespace GraphLib
                     {
                         ((ToolStripItem)item).Enabled = false;
                     }
-                    ((ToolStripItem)contextMenu.Items[0]).Enabled = true;
+                    contextMenu.Items[0].Enabled = true;
                 }
             };
 
-            var z3 = new ToolStripMenuItem();
-            z3.Text = "全軸をオートレンジに設定する";
-            z3.Click += (object e, EventArgs g) =>
+            var autoRangeItem = new ToolStripMenuItem();
+            autoRangeItem.Text = "全軸をオートレンジに設定する";
+            autoRangeItem.Click += (object sender, EventArgs args) =>
             {
                 foreach (var painter in this.contents.GridPainters.Values)
                 {
@@ -68,12 +68,12 @@ namespace GraphLib
                 }
                 this.Refresh();
             };
-            contextMenu.Items.Add(z3);
+            contextMenu.Items.Add(autoRangeItem);
             contextMenu.Items.Add(new ToolStripSeparator());
 
-            var z2 = new ToolStripMenuItem();
-            z2.Text = "選択領域を中心に拡大（全軸）";
-            z2.Click += (object e, EventArgs g) =>
+            var zoomSelectionItem = new ToolStripMenuItem();
+            zoomSelectionItem.Text = "選択領域を中心に拡大（全軸）";
+            zoomSelectionItem.Click += (object sender, EventArgs args) =>
             {
                 GridPainter p = contents.GridPainters[GridIndex.X1];
                 double min = this.fromX1 < this.toX1 ? this.fromX1 : this.toX1;
@@ -99,7 +99,7 @@ namespace GraphLib
 
                 this.Refresh();
             };
-            contextMenu.Items.Add(z2);
+            contextMenu.Items.Add(zoomSelectionItem);
            
             this.ContextMenuStrip = contextMenu;
         }
@@ -327,12 +327,12 @@ namespace GraphLib
                 {
                     double value = xrange.WindowMin * Math.Pow(xrange.DivUnit, n);
 
-                    string text1 = value.ToString("e", System.Globalization.CultureInfo.InvariantCulture);
-                    if(text1.Length < 3)
+                    string exString = value.ToString("e", System.Globalization.CultureInfo.InvariantCulture);
+                    if(exString.Length < 3)
                     {
                         continue;
                     }
-                    if (text1.Substring(0, 3) != "1.0")
+                    if (exString.Substring(0, 3) != "1.0")
                         continue;
 
                     Point[] points = new Point[2];

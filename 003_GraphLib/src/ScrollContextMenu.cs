@@ -16,13 +16,13 @@ namespace GraphLib
 
         internal ScrollContextMenu()
         {
-            this.itemAutoRange.Click += (e, g) =>
+            this.itemAutoRange.Click += (sender, args) =>
             {
                 gridRange.IsAutoRange = true;
             };
             this.Items.Add(itemAutoRange);
 
-            this.itemManualRange.Click += (e, g) =>
+            this.itemManualRange.Click += (sender, args) =>
             {
                 gridRange.IsAutoRange = false;
             };
@@ -30,13 +30,13 @@ namespace GraphLib
 
             this.Items.Add(itemSeparater);
 
-            this.itemLinearScale.Click += (e, g) =>
+            this.itemLinearScale.Click += (sender, args) =>
             {
                 gridRange.IsLinearScale = true;
             };
             this.Items.Add(this.itemLinearScale);
 
-            this.itemLogScale.Click += (e, g) =>
+            this.itemLogScale.Click += (sender, args) =>
             {
                 gridRange.IsLinearScale = false;
             };
