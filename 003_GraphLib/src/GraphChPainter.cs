@@ -56,8 +56,8 @@ namespace GraphLib
             int red = 0;
             int green = 0;
             int blue = 0;
-            int rb = random.Next(3);
-            switch (rb)
+            int channelPair = random.Next(3);
+            switch (channelPair)
             {
                 case 0:
                     red = random.Next(0xFF);
@@ -170,7 +170,7 @@ namespace GraphLib
                 var resultPoints = new List<Point>();
                 var preReflectPoint = new Point(-1, -1);
                 var prePoint = new PointF(0, 0);
-                bool hasRenderedStatus = false;
+                bool isPrevPointSkipped = false;
 
                 for (int i = 0; i < inputData[s].Count; i++)
                 {
@@ -182,16 +182,16 @@ namespace GraphLib
                         || y < GridY.GridRange.WindowMin || GridY.GridRange.WindowMax < y)
                     {
                         prePoint = new PointF(x, y);
-                        if (hasRenderedStatus == false)
+                        if (isPrevPointSkipped == false)
                         {
-                            hasRenderedStatus = true;
+                            isPrevPointSkipped = true;
                         }
                         continue;
                     }
 
-                    if (hasRenderedStatus)
+                    if (isPrevPointSkipped)
                     {
-                        hasRenderedStatus = false;
+                        isPrevPointSkipped = false;
                         var preReflectPointOut = new Point
                         {
                             X = convertValueToX(GraphDisplaySize.Width, 0, prePoint.X),
@@ -217,7 +217,7 @@ namespace GraphLib
                         || reflectPointOut.Y == int.MaxValue
                         || reflectPointOut.Y == int.MinValue)
                     {
-                        hasRenderedStatus = true;
+                        isPrevPointSkipped = true;
                         continue;
                     }
 
@@ -233,8 +233,7 @@ namespace GraphLib
                 MyDebug.GuiGraph.WriteLine("　　描画点数：" + resultPoints.Count.ToString());
             }
             sw.Stop();
-            var psec = sw.ElapsedMilliseconds;
-            MyDebug.GuiGraph.WriteLine("GraphChPainter.ConstructPaintPoints \t" + psec.ToString() + "[msec]");
+            MyDebug.GuiGraph.WriteLine("GraphChPainter.ConstructPaintPoints \t" + sw.ElapsedMilliseconds.ToString() + "[msec]");
 
             createSelectedPointRectangle();
         }

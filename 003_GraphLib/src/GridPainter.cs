@@ -694,8 +694,7 @@ namespace GraphLib
             {
                 double fY = (double)(y - originY) / (double)(height - originY);
                 double expectation = (Math.Log10(GridRange.WindowMax) - Math.Log10(GridRange.WindowMin)) * (1-fY) + Math.Log10(GridRange.WindowMin);
-                expectation = Math.Pow(10, expectation);
-                return expectation;
+                return Math.Pow(10, expectation);
             }
         }
 
