@@ -9,12 +9,12 @@ namespace Logic.MeasG
 
         public HighPassFilter2(SamplingRate samplingRate, int fftPoint)
         {
-            double num = samplingRate.Value / (double)fftPoint;
-            double num2 = 40.0;
-            int num3 = (int)(num2 / num);
-            for (int i = 0; i < num3; i++)
+            double unitFrequency = samplingRate.Value / fftPoint;
+            double cutOffHz = 40.0;
+            int cutOffPoint = (int)(cutOffHz / unitFrequency);
+            for (int i = 0; i < cutOffPoint; i++)
             {
-                filter.Add(System.Math.Pow((double)i / (double)num3, 0.5));
+                filter.Add(System.Math.Pow((double)i / cutOffPoint, 0.5));
             }
         }
 
@@ -24,15 +24,14 @@ namespace Logic.MeasG
             Complex[] waveOnFreuency = complexWave.GetWaveOnFreuency();
             for (int i = 0; i < filter.Count; i++)
             {
-                double num = filter[i];
-                waveOnFreuency[i].R *= num;
-                waveOnFreuency[i].I *= num;
-                waveOnFreuency[(waveOnFreuency.Length - i) % waveOnFreuency.Length].R *= num;
-                waveOnFreuency[(waveOnFreuency.Length - i) % waveOnFreuency.Length].I *= num;
+                double gain = filter[i];
+                waveOnFreuency[i].R *= gain;
+                waveOnFreuency[i].I *= gain;
+                waveOnFreuency[(waveOnFreuency.Length - i) % waveOnFreuency.Length].R *= gain;
+                waveOnFreuency[(waveOnFreuency.Length - i) % waveOnFreuency.Length].I *= gain;
             }
             complexWave.SetWaveFrequency(waveOnFreuency);
-            double[] doubleArrayOnTime = complexWave.GetDoubleArrayOnTime();
-            return doubleArrayOnTime;
+            return complexWave.GetDoubleArrayOnTime();
         }
     }
 }

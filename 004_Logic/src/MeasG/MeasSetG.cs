@@ -95,18 +95,18 @@ namespace Logic.MeasG
             using (StreamReader sr = new StreamReader(fileName))
             {
                 string text = sr.ReadToEnd();
-                string[] array = text.Split('\n');
-                for (int i = 1; i < array.Length; i++)
+                string[] lines = text.Split('\n');
+                for (int i = 1; i < lines.Length; i++)
                 {
-                    string[] array2 = array[i].Trim().Split(',');
-                    if (2 <= array2.Length)
+                    string[] cells = lines[i].Trim().Split(',');
+                    if (2 <= cells.Length)
                     {
-                        if ((i - 1).ToString() == array2[0])
+                        if ((i - 1).ToString() == cells[0])
                         {
-                            double num;
-                            if (double.TryParse(array2[1], out num))
+                            double value;
+                            if (double.TryParse(cells[1], out value))
                             {
-                                list.Add(num);
+                                list.Add(value);
                             }
                         }
                     }

@@ -13,19 +13,13 @@ namespace Logic.MeasG
         {
             using (StreamReader streamReader = new StreamReader(filePath, ConstValues.DefaultEncoding))
             {
-                string[] array = streamReader.ReadToEnd().Split(new char[]
-                {
-                    '\n'
-                });
+                string[] lines = streamReader.ReadToEnd().Split('\n');
                 impulse2 = new double[length];
                 for (int i = 0; i < length; i++)
                 {
-                    string[] array2 = array[i + 1].Trim().Split(new char[]
-                    {
-                        ','
-                    });
-                    double num = double.Parse(array2[column]);
-                    impulse2[i] = System.Math.Pow(num, 2.0);
+                    string[] cells = lines[i + 1].Trim().Split(',');
+                    double value = double.Parse(cells[column]);
+                    impulse2[i] = System.Math.Pow(value, 2.0);
                 }
             }
         }
@@ -33,12 +27,11 @@ namespace Logic.MeasG
         public void Calc(string filePath)
         {
             StringBuilder stringBuilder = new StringBuilder("n,");
-            List<double[]> list = new List<double[]>();
+            List<double[]> curves = new List<double[]>();
             for (int i = 0; i < 16; i++)
             {
                 int stopLength = (i + 1) * impulse2.Length / 16;
-                double[] item = calc(stopLength);
-                list.Add(item);
+                curves.Add(calc(stopLength));
                 stringBuilder.Append("_" + stopLength.ToString()).Append(",");
             }
             stringBuilder.AppendLine();
@@ -47,9 +40,9 @@ namespace Logic.MeasG
                 stringBuilder.Append(j.ToString()).Append(",");
                 for (int k = 0; k < 16; k++)
                 {
-                    if (j < list[k].Length)
+                    if (j < curves[k].Length)
                     {
-                        stringBuilder.Append(list[k][j]);
+                        stringBuilder.Append(curves[k][j]);
                     }
                     stringBuilder.Append(",");
                 }
@@ -63,20 +56,20 @@ namespace Logic.MeasG
 
         private double[] calc(int stopLength)
         {
-            double[] array = new double[stopLength];
-            double num = 0.0;
-            for (int i = 0; i < array.Length; i++)
+            double[] energy = new double[stopLength];
+            double total = 0.0;
+            for (int i = 0; i < energy.Length; i++)
             {
-                int num2 = array.Length - 1 - i;
-                num += impulse2[num2];
-                array[num2] = num;
+                int index = energy.Length - 1 - i;
+                total += impulse2[index];
+                energy[index] = total;
             }
-            double[] array2 = new double[array.Length];
-            for (int j = 0; j < array.Length; j++)
+            double[] decayDb = new double[energy.Length];
+            for (int j = 0; j < energy.Length; j++)
             {
-                array2[j] = 10.0 * System.Math.Log10(array[j] / num);
+                decayDb[j] = 10.0 * System.Math.Log10(energy[j] / total);
             }
-            return array2;
+            return decayDb;
         }
     }
 }

@@ -6,20 +6,20 @@ namespace Logic.MeasG
         public static double[] Create(TimeStreatchedPulse tsp)
         {
             double[] tspWaveOnT = tsp.getTspWaveOnT(true);
-            int num = 7;
-            double[] array = new double[tspWaveOnT.Length];
+            int shift = 7;
+            double[] shifted = new double[tspWaveOnT.Length];
             for (int i = 0; i < tspWaveOnT.Length; i++)
             {
-                if (i + num < array.Length)
+                if (i + shift < shifted.Length)
                 {
-                    array[i + num] = tspWaveOnT[i];
+                    shifted[i + shift] = tspWaveOnT[i];
                 }
                 else
                 {
-                    array[i + num - array.Length] = tspWaveOnT[i];
+                    shifted[i + shift - shifted.Length] = tspWaveOnT[i];
                 }
             }
-            return array;
+            return shifted;
         }
     }
 }

@@ -13,12 +13,12 @@ namespace Logic.WelmeNia
             };
             List<double> list = new List<double>();
             list.Add(tspOnF[0].GetPhase());
-            double num = list.Last();
+            double beforePhase = list.Last();
             for (int i = 1; i < tspOnF.Length; i++)
             {
-                double num2 = FindNearestPhase(tspOnF[i].GetPhase(), num, ref state);
-                list.Add(num2);
-                num = num2;
+                double phase = FindNearestPhase(tspOnF[i].GetPhase(), beforePhase, ref state);
+                list.Add(phase);
+                beforePhase = phase;
             }
             return list;
         }
@@ -26,8 +26,7 @@ namespace Logic.WelmeNia
         public static double GetAtanPhase(double input)
         {
             double tan = System.Math.Tan(input);
-            double num = System.Math.Atan(tan);
-            return num;
+            return System.Math.Atan(tan);
         }
 
         internal static List<double> CreateBiasList()
@@ -35,27 +34,27 @@ namespace Logic.WelmeNia
             List<double> list = new List<double>();
             for (int i = -100; i < 100; i++)
             {
-                list.Add(3.1415926535897931 * (double)i);
+                list.Add(System.Math.PI * i);
             }
             return list;
         }
 
         private static double FindNearestPhase(double nowPhase, double beforePhase, ref PhaseSearchState state)
         {
-            double num = 0.0;
-            double num2 = double.MaxValue;
-            double center = System.Math.Round((beforePhase - nowPhase) / 3.1415926535897931) * 3.1415926535897931;
+            double nearestPhase = 0.0;
+            double minDistance = double.MaxValue;
+            double center = System.Math.Round((beforePhase - nowPhase) / System.Math.PI) * System.Math.PI;
             for (int i = 0; i < state.biasList.Count; i++)
             {
-                double num3 = nowPhase + center + state.biasList[i];
-                double num4 = System.Math.Abs(num3 - beforePhase);
-                if (num4 < num2)
+                double candidate = nowPhase + center + state.biasList[i];
+                double distance = System.Math.Abs(candidate - beforePhase);
+                if (distance < minDistance)
                 {
-                    num2 = num4;
-                    num = num3;
+                    minDistance = distance;
+                    nearestPhase = candidate;
                 }
             }
-            return num;
+            return nearestPhase;
         }
         [StructLayout(LayoutKind.Auto)]
         private struct PhaseSearchState
