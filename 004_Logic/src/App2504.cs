@@ -141,29 +141,29 @@ namespace Logic
         /// <param name="isLoop">ループ出力を有効とするか</param>
         public static void Measure(bool isTrigger, bool readCHA, bool readChB, bool isLoop)
         {
-            byte lop = 0;
+            byte measureBits = 0;
             if (isTrigger)
             {
-                lop += 0x001;
+                measureBits += 0x001;
             }
 
             if (readCHA)
             {
-                lop += 0x002;
+                measureBits += 0x002;
             }
 
             if (readChB)
             {
-                lop += 0x004;
+                measureBits += 0x004;
             }
 
             if (isLoop)
             {
-                lop += 0x080;
+                measureBits += 0x080;
             }
 
 
-            m2504.WriteRegister(Register2504.MEASURE, (ushort)lop);
+            m2504.WriteRegister(Register2504.MEASURE, (ushort)measureBits);
         }
 
         /// <summary>
@@ -178,13 +178,13 @@ namespace Logic
                 count = 127;
             }
 
-            byte d = count;
+            byte loopBits = count;
             if (isEnableCyclicBoot)
             {
-                d += 0x80;
+                loopBits += 0x80;
             }
 
-            m2504.WriteRegister(Register2504.LOP, (ushort)d);
+            m2504.WriteRegister(Register2504.LOP, (ushort)loopBits);
         }
 
         /// <summary>
@@ -337,10 +337,10 @@ namespace Logic
         /// <returns></returns>
         public static bool IsBusy()
         {
-            int x = m2504.ReadRegister(Register2504.MEASURE);
-            int y = 0x0007 & x;
+            int measureRegister = m2504.ReadRegister(Register2504.MEASURE);
+            int busyBits = 0x0007 & measureRegister;
 
-            if (y == 0x00)
+            if (busyBits == 0x00)
             {
                 return false;
             }
@@ -357,10 +357,10 @@ namespace Logic
 
         internal static void GetWaveChannelAB(int readLength, out short[] dataA, out short[] dataB)
         {
-            List<short> sbuf, ebuf;
-            m2504.ReadAbMemory(readLength, out sbuf, out ebuf);
-            dataA = sbuf.ToArray();
-            dataB = ebuf.ToArray();
+            List<short> listA, listB;
+            m2504.ReadAbMemory(readLength, out listA, out listB);
+            dataA = listA.ToArray();
+            dataB = listB.ToArray();
         }
 
         /// <summary>
@@ -462,8 +462,8 @@ namespace Logic
             for (int i = 0; i < CountParam.MarginSizeChC; i++)
             {
                 int index = CountParam.MarginSizeChC - i - 1;
-                int index2 = timeWave.Length - (i % timeWave.Length) - 1;
-                signal[index] = (short)SgCal.GetCode(timeWave[index2]);
+                int sourceIndex = timeWave.Length - (i % timeWave.Length) - 1;
+                signal[index] = (short)SgCal.GetCode(timeWave[sourceIndex]);
             }
 
             //本物TSP信号

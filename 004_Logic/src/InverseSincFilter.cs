@@ -9,7 +9,7 @@ namespace Logic
         private int fftPoint;
         private double alpha;
 
-        private double amplitube = 1;
+        private double amplitude = 1;
         private double dmy = 0.1234;
 
         public InverseSincFilter(int fftPoint)
@@ -22,17 +22,16 @@ namespace Logic
         public double GetValue(double freq)
         {
             //1 / sinc特性
-            double dB;
+            double sinc;
             if (freq == 0)
             {
-                dB = amplitube;
+                sinc = amplitude;
             }
             else
             {
-                dB = Math.Abs(amplitube * Math.Sin(alpha * freq) / (alpha * freq));
+                sinc = Math.Abs(amplitude * Math.Sin(alpha * freq) / (alpha * freq));
             }
-            double result = 1 / dB;
-            return result;
+            return 1 / sinc;
 
         }
     }

@@ -97,21 +97,21 @@ namespace Logic
                 double frequencyUnit_Hz = SamplingRate.Value / FftPoint;
 
                 //SG
-                Complex[] wf = Condition.Tsp.GetWaveOnTime();
+                Complex[] sgWave = Condition.Tsp.GetWaveOnTime();
 
                 //ChA
-                Complex[] wt = Result.WaveA.GetWaveOnTime();
-                Complex[] wsf = Result.WaveA.GetWaveOnFreuency();
+                Complex[] waveA = Result.WaveA.GetWaveOnTime();
+                Complex[] specA = Result.WaveA.GetWaveOnFreuency();
 
                 //ChB
-                Complex[] wg = Result.WaveB.GetWaveOnTime();
-                Complex[] wsg = Result.WaveB.GetWaveOnFreuency();
+                Complex[] waveB = Result.WaveB.GetWaveOnTime();
+                Complex[] specB = Result.WaveB.GetWaveOnFreuency();
 
                 //ChG
-                Complex[] wh = Result.WaveG.GetWaveOnTime();
-                Complex[] wsh = Result.WaveG.GetWaveOnFreuency();
+                Complex[] waveG = Result.WaveG.GetWaveOnTime();
+                Complex[] specG = Result.WaveG.GetWaveOnFreuency();
 
-                double[] Values = Result.ReverbTimeWave;
+                double[] reverbWave = Result.ReverbTimeWave;
 
                 for (int i = 0; i < FftPoint; i++)
                 {
@@ -130,13 +130,13 @@ namespace Logic
 
                     sb.Append(",").Append(i.ToString()).Append(",");
                     sb.Append(t_s.ToString()).Append(",");
-                    sb.Append(wf[i].R.ToString()).Append(",");
-                    sb.Append(wt[i].R.ToString()).Append(",");
-                    sb.Append(wg[i].R.ToString()).Append(",");
-                    sb.Append(wh[i].R.ToString()).Append(",");
-                    if (i < Values.Length)
+                    sb.Append(sgWave[i].R.ToString()).Append(",");
+                    sb.Append(waveA[i].R.ToString()).Append(",");
+                    sb.Append(waveB[i].R.ToString()).Append(",");
+                    sb.Append(waveG[i].R.ToString()).Append(",");
+                    if (i < reverbWave.Length)
                     {
-                        sb.Append(Values[i].ToString());
+                        sb.Append(reverbWave[i].ToString());
                     }
 
                     sb.Append(",");
@@ -145,14 +145,14 @@ namespace Logic
                     {
                         sb.Append(",").Append(i.ToString()).Append(",");
                         sb.Append(f_Hz.ToString()).Append(",");
-                        sb.Append(wsf[i].abs.ToString()).Append(",");
-                        sb.Append(wsg[i].abs.ToString()).Append(",");
-                        sb.Append(wsh[i].abs.ToString()).Append(",");
+                        sb.Append(specA[i].abs.ToString()).Append(",");
+                        sb.Append(specB[i].abs.ToString()).Append(",");
+                        sb.Append(specG[i].abs.ToString()).Append(",");
 
                         sb.Append(",");
-                        sb.Append((wsf[i].GetPhase() / Math.PI * 180).ToString()).Append(",");
-                        sb.Append((wsg[i].GetPhase() / Math.PI * 180).ToString()).Append(",");
-                        sb.Append((wsh[i].GetPhase() / Math.PI * 180).ToString()).Append(",");
+                        sb.Append((specA[i].GetPhase() / Math.PI * 180).ToString()).Append(",");
+                        sb.Append((specB[i].GetPhase() / Math.PI * 180).ToString()).Append(",");
+                        sb.Append((specG[i].GetPhase() / Math.PI * 180).ToString()).Append(",");
                     }
 
                     sb.AppendLine();
@@ -172,15 +172,15 @@ namespace Logic
                 double frequencyUnit_Hz = SamplingRate.Value / FftPoint;
 
                 //SG
-                Complex[] wf = Condition.Tsp.GetWaveOnTime();
+                Complex[] sgWave = Condition.Tsp.GetWaveOnTime();
 
                 //ChA
-                Complex[] wt = Result.WaveA.GetWaveOnTime();
+                Complex[] waveA = Result.WaveA.GetWaveOnTime();
 
                 //ChB
-                Complex[] wg = Result.WaveB.GetWaveOnTime();
+                Complex[] waveB = Result.WaveB.GetWaveOnTime();
 
-                for (int i = 0; i < wg.Length; i++)
+                for (int i = 0; i < waveB.Length; i++)
                 {
 
                     double t_s = i * timeUnit_s;
@@ -199,17 +199,17 @@ namespace Logic
                     sb.Append(",").Append(i.ToString()).Append(",");
                     sb.Append(t_s.ToString()).Append(",");
 
-                    if (i < wf.Length)
+                    if (i < sgWave.Length)
                     {
-                        sb.Append(wf[i].R.ToString()).Append(",");
+                        sb.Append(sgWave[i].R.ToString()).Append(",");
                     }
                     else
                     {
                         sb.Append(",");
                     }
 
-                    sb.Append(wt[i].R.ToString()).Append(",");
-                    sb.Append(wg[i].R.ToString()).Append(",");
+                    sb.Append(waveA[i].R.ToString()).Append(",");
+                    sb.Append(waveB[i].R.ToString()).Append(",");
 
                     sb.AppendLine();
                 }

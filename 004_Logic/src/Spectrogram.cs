@@ -133,7 +133,7 @@ namespace Logic
                 int loop = timeWave.Length / ShortFftPoint;
                 for (int t = 0; t < loop; t++)
                 {
-                    List<Unit> list = t_re(t, ShortFftPoint, fft);
+                    List<Unit> list = calcTimeSlice(t, ShortFftPoint, fft);
                     Units.Add(list);
                 }
             }
@@ -142,30 +142,30 @@ namespace Logic
                 int loop = 2 * timeWave.Length / ShortFftPoint - 1;
                 for (int t = 0; t < loop; t++)
                 {
-                    List<Unit> list = t_re(t, ShortFftPoint / 2, fft);
+                    List<Unit> list = calcTimeSlice(t, ShortFftPoint / 2, fft);
                     Units.Add(list);
                 }
             }
         }
 
-        private List<Unit> t_re(int tIndex, int timeShift, FftOld fft)
+        private List<Unit> calcTimeSlice(int tIndex, int timeShift, FftOld fft)
         {
             Complex[] arr = new Complex[ShortFftPoint];
-            for (int freqIndex_int = 0; freqIndex_int < arr.Length; freqIndex_int++)
+            for (int sampleIndex = 0; sampleIndex < arr.Length; sampleIndex++)
             {
-                double value = timeWave[tIndex * timeShift + freqIndex_int];
-                arr[freqIndex_int] = new Complex(window[freqIndex_int] * (value), 0);
+                double value = timeWave[tIndex * timeShift + sampleIndex];
+                arr[sampleIndex] = new Complex(window[sampleIndex] * (value), 0);
             }
 
             Complex[] fftResult = fft.ExeIfft(arr);
 
             //グラフ化する
             List<Unit> list = new List<Unit>();
-            for (int freqIndex_inr = 0; freqIndex_inr < this.ShortFftPoint / 2; freqIndex_inr++)
+            for (int freqIndex = 0; freqIndex < this.ShortFftPoint / 2; freqIndex++)
             {
                 Unit u = new Unit();
-                u.AmpDb = 10 * Math.Log10(fftResult[freqIndex_inr].abs / this.LogBase);
-                u.Freq = freqIndex_inr * this.FreqResolution;
+                u.AmpDb = 10 * Math.Log10(fftResult[freqIndex].abs / this.LogBase);
+                u.Freq = freqIndex * this.FreqResolution;
                 u.Time = tIndex * timeShift * this.TimeResolution;
                 list.Add(u);
             }

@@ -84,9 +84,9 @@ namespace Logic.MeasSpeakerZ
 				f2[f.Length / 2 + i] = f2[f.Length / 2 - i].CreateHukusoKyoyaku();			
 			}
 
-			var o = new ComplexWave(f.Length);
-			o.SetWaveFrequency(f2);
-			return o;
+			var output = new ComplexWave(f.Length);
+			output.SetWaveFrequency(f2);
+			return output;
 		}
 
 		public override void Save(string path)

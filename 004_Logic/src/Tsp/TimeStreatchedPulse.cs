@@ -120,20 +120,20 @@ namespace Logic.Tsp
             else if (param.Type == TspParameter.TspType.Custum2)
             {
                 double m = (parameter.MParameter * parameter.MParameterGain);
-                double meh = m * Math.PI * (4.0 / parameter.FftPoint / parameter.FftPoint);
-                double meh2 = meh * n * n;
+                double a = m * Math.PI * (4.0 / parameter.FftPoint / parameter.FftPoint);
+                double produce = a * n * n;
 
                 if (n == (parameter.FftPoint / 2))
                 {
-                    double t = meh2 / Math.PI;
-                    meh2 = 0;
+                    double t = produce / Math.PI;
+                    produce = 0;
                 }
                 if (n == 64 )
                 {
-                    double t = meh2 / Math.PI;
-                    double phase = PhaseUtil.GetAtanPhase(meh2);
+                    double t = produce / Math.PI;
+                    double phase = PhaseUtil.GetAtanPhase(produce);
                 }
-                return meh2;
+                return produce;
             }
             else
             {

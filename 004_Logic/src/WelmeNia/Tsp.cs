@@ -22,8 +22,8 @@ namespace WelmeNia
             if (f < cof1) output = 0;
             else if (f < cof2)
             {
-                double i = cof2 / unitFreq;
-                output = 0.5 / Math.Pow(i, 1 / slope);
+                double cof2Point = cof2 / unitFreq;
+                output = 0.5 / Math.Pow(cof2Point, 1 / slope);
             }
             else if (f < cof3)
             {
