@@ -405,7 +405,7 @@ namespace Logic
             System.Int16[] signal = new short[length];
             for (int i = 0; i < timeWave.Length; i++)
             {
-                signal[i] = (short)SgCal.GetCode(timeWave[i]);
+                signal[i] = SgCal.GetCode(timeWave[i]);
             }
 
             SetSignal(signal, 0);
@@ -463,7 +463,7 @@ namespace Logic
             {
                 int index = CountParam.MarginSizeChC - i - 1;
                 int sourceIndex = timeWave.Length - (i % timeWave.Length) - 1;
-                signal[index] = (short)SgCal.GetCode(timeWave[sourceIndex]);
+                signal[index] = SgCal.GetCode(timeWave[sourceIndex]);
             }
 
             //本物TSP信号
@@ -472,7 +472,7 @@ namespace Logic
                 for (int j = 0; j < timeWave.Length; j++)
                 {
                     int index = CountParam.MarginSizeChC + i * timeWave.Length + j;
-                    signal[index] = (short)SgCal.GetCode(timeWave[j]);
+                    signal[index] = SgCal.GetCode(timeWave[j]);
                 }
             }
 

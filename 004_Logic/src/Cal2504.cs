@@ -10,7 +10,7 @@ namespace Logic
         /// </summary>
         public static double GetNormalizedValue(short Code)
         {
-            double value = ((double)Code - Offset) / Gain;
+            double value = (Code - Offset) / Gain;
             value *= -1;
             if (value < -1) value = -1;
             if (1 < value) value = 1;
@@ -28,7 +28,7 @@ namespace Logic
         /// </summary>
         public static double GetNormalizedValue(short Code)
         {
-            double value = ((double)Code - Offset) / Gain;
+            double value = (Code - Offset) / Gain;
             value *= -1;
             if (value < -1) value = -1;
             if (1 < value) value = 1;

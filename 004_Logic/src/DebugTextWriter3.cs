@@ -51,7 +51,7 @@ namespace Logic
             if (IsEnable)
             {
                 var m = param.MParameter * param.MParameterGain;
-                mList.Add((double)m);
+                mList.Add(m);
 
                 reValueList.Add(tspOnT[0].R);
                 imValueList.Add(tspOnT[0].I);

@@ -294,7 +294,7 @@ namespace Logic
             SpectrumEntity[] array = new SpectrumEntity[data.Length / 2];
             for (int i = 0; i < array.Length; i++)
             {
-                array[i].frequency = (double)i * (double)samplingRate / fftPoint;
+                array[i].frequency = (double)i * samplingRate / fftPoint;
                 array[i].amplitude = data[i].abs;
                 array[i].phase = data[i].GetPhase();
             }
@@ -306,7 +306,7 @@ namespace Logic
             SpectrumEntity[] array = new SpectrumEntity[waveOnFrequency.Length / 2];
             for (int i = 0; i < array.Length; i++)
             {
-                array[i].frequency = i * (double)samplingRate.Value / waveOnFrequency.Length;
+                array[i].frequency = i * samplingRate.Value / waveOnFrequency.Length;
                 array[i].amplitude = waveOnFrequency[i].abs;
                 array[i].phase = waveOnFrequency[i].GetPhase();
             }

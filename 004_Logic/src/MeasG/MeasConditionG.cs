@@ -89,9 +89,9 @@ namespace Logic.MeasG
 
             WaveWithBlank waveTsp = new WaveWithBlank(originalWave);
             
-            lastTransmittedLength = App2504.TransferWave(param.SamplingRate, waveTsp.GetTimeWave(), (int)CountParam.SwLoopCount);
+            lastTransmittedLength = App2504.TransferWave(param.SamplingRate, waveTsp.GetTimeWave(), CountParam.SwLoopCount);
 
-            int sizeFromStart = (int)CountParam.MarginSizeChAB + (int)CountParam.SwLoopCount * waveTsp.Length;
+            int sizeFromStart = CountParam.MarginSizeChAB + CountParam.SwLoopCount * waveTsp.Length;
 
             // 加算していって後で平均をとるためのキャリブレーション後の波形
 
@@ -210,7 +210,7 @@ namespace Logic.MeasG
             App2504.SetSamplingRate(Tsp.Parameter.SamplingRate);
             double powerNormFactor = 1.0;// 1だと最大1.席を意味する。一応正規化しておいてソフトの最大ドライバ入力値にまとめるようにしている。
 
-            lastTransmittedLength = Tsp.Transfer(powerNormFactor, true, (int)CountParam.SwLoopCount);
+            lastTransmittedLength = Tsp.Transfer(powerNormFactor, true, CountParam.SwLoopCount);
 
             measureG(result, virtualZ);
 
@@ -248,7 +248,7 @@ namespace Logic.MeasG
                 return;
             }
 
-            int sizeFromStart = (int)CountParam.MarginSizeChAB + (int)CountParam.SwLoopCount*Tsp.Length;
+            int sizeFromStart = CountParam.MarginSizeChAB + CountParam.SwLoopCount*Tsp.Length;
             
             double[] measA = new double[Tsp.Length];
             double[] measB = new double[Tsp.Length];

@@ -218,7 +218,7 @@ namespace Logic.MeasSpeakerZ
 			using (var sr = new StreamReader(fileName, Encoding.UTF8))
 			{
 				var head = sr.ReadLine().Trim();
-				if (head == "R補正ファイル")
+				if (head == CalibrationR.FileHeader)
 				{
 					return CalibrationR.Load(fileName);				
 				}

@@ -44,14 +44,14 @@ namespace WelmeNia
 
         internal void CalcStreachBand()
         {
-            stretchBand = 4 * NewM * Math.PI / (FftPoints * Math.Log10((double)FftPoints));
+            stretchBand = 4 * NewM * Math.PI / (FftPoints * Math.Log10(FftPoints));
         }
 
         internal void Calc(int n, out double x, out double y)
         {
             if (n == 0) n = 1;
             double keisu = getStandardFreqFilter(n, 40, 80, 4000, 8000);
-            double phase = stretchBand * n * Math.Log10((double)n);
+            double phase = stretchBand * n * Math.Log10(n);
             x = keisu * Math.Cos(phase);
             y = keisu * Math.Sin(phase);
         }
@@ -73,8 +73,8 @@ namespace WelmeNia
             }
             else if (freq < 4000)
             {
-                pos = 4 * NewM * Math.PI / (FftPoints * Math.Log10((double)FftPoints));
-                ret = pos * n * Math.Log10((double)n);
+                pos = 4 * NewM * Math.PI / (FftPoints * Math.Log10(FftPoints));
+                ret = pos * n * Math.Log10(n);
             }
             else if (freq < 20000)
             {
@@ -100,7 +100,7 @@ namespace WelmeNia
 
         internal void CalcStreachBand()
         {
-            stretchBand = 4 * NewM * Math.PI / (FftPoint * Math.Log10((double)FftPoint));
+            stretchBand = 4 * NewM * Math.PI / (FftPoint * Math.Log10(FftPoint));
         }
 
         internal void Calc(int n, out double x, out double y)
@@ -108,7 +108,7 @@ namespace WelmeNia
             if (n == 0) n = 1;
             double keisu = 0.5 / Math.Sqrt(n);
 
-            double phase = stretchBand * n * Math.Log10((double)n);
+            double phase = stretchBand * n * Math.Log10(n);
             x = keisu * Math.Cos(phase);
             y = keisu * Math.Sin(phase);
         }
