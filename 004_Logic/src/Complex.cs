@@ -43,8 +43,7 @@ namespace Logic
             double re = (n.R * d.R + n.I * d.I) / denominator;
             double im = (n.I * d.R - n.R * d.I) / denominator;
 
-            Complex c = new Complex(re, im);
-            return c;
+            return new Complex(re, im);
         }
 
         internal static Complex Multiply(Complex c1, Complex c2)
@@ -79,14 +78,12 @@ namespace Logic
             if (threshold < x)
             {
                 int n = (int)(x / threshold);
-                double _x = x - n * threshold;
-                return _x;
+                return x - n * threshold;
             }
             else if (x < -1 * threshold)
             {
                 int n = (int)(-1 * x / threshold);
-                double _x = x + n * threshold;
-                return _x;
+                return x + n * threshold;
             }
             else
                 return x;
@@ -96,8 +93,7 @@ namespace Logic
         {
             var phi = Math.Atan(I / R);
             var tan = Math.Tan(phi);
-            var test = Math.Atan(tan);
-            return test;
+            return Math.Atan(tan);
         }
         public double getPhaseNew1()
         {
@@ -105,14 +101,12 @@ namespace Logic
             if (Math.PI < x)
             {
                 int n = (int)(x / Math.PI);
-                double _x = x - n * Math.PI;
-                return _x;
+                return x - n * Math.PI;
             }
             else if (x < -Math.PI)
             {
                 int n = (int)(-1 * x / Math.PI);
-                double _x = x + n * Math.PI;
-                return _x;
+                return x + n * Math.PI;
             }
             else
                 return x;
@@ -165,8 +159,7 @@ namespace Logic
             }
             else
             {
-                double d = getPhaseOld();
-                return d;
+                return getPhaseOld();
             }
         }
 
@@ -184,8 +177,7 @@ namespace Logic
 
         internal Complex CreateHukusoKyoyaku()
         {
-            Complex c = new Complex(R, -1 * I);
-            return c;
+            return new Complex(R, -1 * I);
         }
 
         public static Complex Exp(Complex c)

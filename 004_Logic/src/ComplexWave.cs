@@ -263,8 +263,7 @@ namespace Logic
 
         internal ComplexWave GetDeepCopy()
         {
-            var output = new ComplexWave(GetWaveOnTime());
-            return output;
+            return new ComplexWave(GetWaveOnTime());
         }
 
         public void DebugCorrect(double value)

@@ -80,8 +80,7 @@ namespace Logic
 
         public Spectrum GetSpectrum()
         {
-            Spectrum output = new Spectrum(tsp, tsp.Parameter);
-            return output;
+            return new Spectrum(tsp, tsp.Parameter);
         }
 
         public TspParameter GetTspParameter()

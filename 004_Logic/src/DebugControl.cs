@@ -7,23 +7,19 @@ namespace Logic
     {
         public short[] GetMemoryDataSg()
         {
-            short[] data = App2504.GetWaveChannelC(0, (int)Math.Pow(2, 19));
-            return data;
+            return App2504.GetWaveChannelC(0, (int)Math.Pow(2, 19));
         }
         public short[] GetMemoryDataSgBeginEnd(byte begin, int length)
         {
-            short[] data = App2504.GetWaveChannelC(begin, length);
-            return data;
+            return App2504.GetWaveChannelC(begin, length);
         }
         public short[] GetMemoryDataA()
         {
-            short[] data = App2504.GetWaveChannelA(0, (int)Math.Pow(2, 19));
-            return data;
+            return App2504.GetWaveChannelA(0, (int)Math.Pow(2, 19));
         }
         public short[] GetMemoryDataB()
         {
-            short[] data = App2504.GetWaveChannelB(0, (int)Math.Pow(2, 19));
-            return data;
+            return App2504.GetWaveChannelB(0, (int)Math.Pow(2, 19));
         }
     }
 }

@@ -39,29 +39,25 @@ namespace Logic
         }
 
         public double GetPeakPercent() {
-            double p = 100 * peak;
-            return p;
+            return 100 * peak;
         }
 
         public double GetPeakDb()
         {
-            double p = 20 * Math.Log10(peak);
-            return p;
+            return 20 * Math.Log10(peak);
         }
 
         public string GetPeakLevel()
         {
             double p = 20 * Math.Log10(peak);
-            string text = "Peak:" + (100 * peak).ToString("0.0") + "[%]    " + p.ToString("0.0") + "[dB]";
-            return text;
+            return "Peak:" + (100 * peak).ToString("0.0") + "[%]    " + p.ToString("0.0") + "[dB]";
             
         }
 
         public string GetAverageLevel()
         {
             double a = 20 * Math.Log10(average);
-            string text = "Ave:" + (100 * average).ToString("0.0") + "[%]    " + a.ToString("0.0") + "[dB]";
-            return text;
+            return "Ave:" + (100 * average).ToString("0.0") + "[%]    " + a.ToString("0.0") + "[dB]";
         }
     }
 }

@@ -17,8 +17,7 @@ namespace Logic
         {
             get
             {
-                string p = System.Windows.Forms.Application.StartupPath + @"\Data\Meas\";
-                return p;
+                return System.Windows.Forms.Application.StartupPath + @"\Data\Meas\";
             }
         }
 
@@ -26,8 +25,7 @@ namespace Logic
         {
             get
             {
-                string full = this.Directory + FileName;
-                return full;
+                return this.Directory + FileName;
             }
         }
 

@@ -17,8 +17,7 @@ namespace Logic
             if (1 < normalizedValue) { normalizedValue = 1; }
 
             double dac = gain * normalizedValue + offset;
-            short b = (short)(dac);
-            return b;
+            return (short)(dac);
         }
     }
 }

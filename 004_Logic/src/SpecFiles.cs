@@ -18,14 +18,12 @@ namespace Logic
         {
             get
             {
-                var output = Application.StartupPath + @"\Data\Meas\";
-                return output;
+                return Application.StartupPath + @"\Data\Meas\";
             }
         }
         public string GetFileFullPath(string fileName)
         {
-            string result = Directory + fileName;
-            return result;
+            return Directory + fileName;
         }
         public DateTime DateTime { get; protected set; } = DateTime.Now;
 
@@ -126,16 +124,14 @@ namespace Logic
         {
             get
             {
-                var output = Application.StartupPath + @"\Data\Meas\";
-                return output;
+                return Application.StartupPath + @"\Data\Meas\";
             }
         }
 
 
         public string GetFileFullPath(string fileName)
         {
-            string result = Directory + fileName;
-            return result;
+            return Directory + fileName;
         }
 
         public DateTime DateTime { get; protected set; } = DateTime.Now;

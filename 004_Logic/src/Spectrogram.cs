@@ -98,8 +98,7 @@ namespace Logic
         {
             get
             {
-                double r = Fs / ShortFftPoint;
-                return r;
+                return Fs / ShortFftPoint;
             }
         }
 
@@ -107,8 +106,7 @@ namespace Logic
         {
             get
             {
-                double r = 1 / Fs;
-                return r;
+                return 1 / Fs;
             }
         }
 

@@ -8,8 +8,7 @@ namespace Logic.MeasSpeakerZ
     public class CalibrationR : AbstractCalibration
     {
         public override string GetFileName(string name, string comment){
-            string file_name = "R" + this.TrueR.ToString() + "Ω_" + name + "_" + comment + "_" + this.DateTimeMeasTrueR.ToString("yyMMdd_HHmmss") + ".csv";
-            return file_name;
+            return "R" + this.TrueR.ToString() + "Ω_" + name + "_" + comment + "_" + this.DateTimeMeasTrueR.ToString("yyMMdd_HHmmss") + ".csv";
         }
 
         public const string FileHeader = "R補正ファイル";
@@ -126,8 +125,7 @@ namespace Logic.MeasSpeakerZ
         internal static string getCell(string[] lines, int r, int c)
         {
             string[] words = lines[r].Split(',');
-            string result = words[c].TrimEnd('\r');
-            return result;
+            return words[c].TrimEnd('\r');
         }
 
         internal static int getInt(string[] lines, int r, int c)

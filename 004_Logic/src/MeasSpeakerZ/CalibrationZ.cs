@@ -12,8 +12,7 @@ namespace Logic.MeasSpeakerZ
 		 private double calRValue;
 		 public override string GetFileName(string name, string comment)
 		 {
-			 string fname = name + "_" + comment + "_Fs" + this.SamplingRate.ToString() + "_N" + this.FftPoints.ToString() + "_" + this.DateTimeMeasTrueR.ToString("yyMMdd_HHmmss") + ".csv";
-			 return fname;
+			 return name + "_" + comment + "_Fs" + this.SamplingRate.ToString() + "_N" + this.FftPoints.ToString() + "_" + this.DateTimeMeasTrueR.ToString("yyMMdd_HHmmss") + ".csv";
 		 }
 
 		  public double SamplingRate { get; private set; }
@@ -157,8 +156,7 @@ namespace Logic.MeasSpeakerZ
 		
 		internal static string ReadStr(string[] lines, int r, int c)
 		{
-			var s = lines[r].Split(',')[c].TrimEnd('\r');
-			return s;
+			return lines[r].Split(',')[c].TrimEnd('\r');
 		}
 		internal static int ReadInt(string[] lines, int r, int c)
 		{
@@ -200,8 +198,7 @@ namespace Logic.MeasSpeakerZ
 		public abstract void CalcCalValue(double trueR,Complex[] measTrueR,double samplingRate,int fftPoint);
 		public abstract ComplexWave Cal(ComplexWave input);
 		public string FileName { get {
-			var fn = this.GetFileName(this.Name, this.Comment);
-			return fn; } }
+			return this.GetFileName(this.Name, this.Comment); } }
 		public abstract string GetFileName(string name, string comment);
 		public string Name { get; protected set; }
 		public string Comment { get; set; } = "";

@@ -339,8 +339,7 @@ namespace Logic.MeasSpeakerZ
             {
                 freZ[pointLength / 2 + n] = freZ[pointLength / 2 - n].CreateHukusoKyoyaku();
             }
-            Complex[] tempZ = tempFftA.ExeIfft(freZ);
-            return tempZ;
+            return tempFftA.ExeIfft(freZ);
         }
 
         #endregion

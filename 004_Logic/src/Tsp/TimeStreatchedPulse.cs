@@ -618,8 +618,7 @@ namespace Logic.Tsp
         public int Transfer(double sg,bool isPositiveWave,int loopCount)
         {
             double[] waveOnT = getTspWaveOnT( isPositiveWave);
-            int state = App2504.TransferWave(parameter.SamplingRate, waveOnT, loopCount);
-            return state;
+            return App2504.TransferWave(parameter.SamplingRate, waveOnT, loopCount);
         }
 
         internal ComplexWave CancelForTspCof(ComplexWave input)

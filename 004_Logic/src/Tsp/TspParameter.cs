@@ -47,8 +47,7 @@ namespace Logic.Tsp
         {
             get
             {
-                double value = 20 * Math.Log10(PowerByOne);
-                return value;
+                return 20 * Math.Log10(PowerByOne);
             }
         }
         public double PowerByOne = 1;

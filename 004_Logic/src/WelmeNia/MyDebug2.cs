@@ -27,8 +27,7 @@ namespace Logic.WelmeNia
                 {
                     wave[i] = tspOnT[i].R;
                 }
-                double value = GetRms(wave);
-                return value;
+                return GetRms(wave);
             }
             else
             {
@@ -45,8 +44,7 @@ namespace Logic.WelmeNia
                 {
                     sum += Math.Pow(wave[i], 2);
                 }
-                double value = Math.Sqrt(sum / wave.Length);
-                return value;
+                return Math.Sqrt(sum / wave.Length);
             }
             else
             {
