@@ -422,9 +422,9 @@ namespace Logic
         /// <returns></returns>
         public static int TransferWave(SamplingRate samplingRate, double[] timeWave, int loopCount)
         {
-            int m = CountParam.ManualSampleNumber;
-            CountParam.MarginSizeChAB = m;
-            CountParam.MarginSizeChC = m;
+            int margin = CountParam.ManualSampleNumber;
+            CountParam.MarginSizeChAB = margin;
+            CountParam.MarginSizeChC = margin;
 
             //開始場所は0であることは決まっている
             SetBegin(0);

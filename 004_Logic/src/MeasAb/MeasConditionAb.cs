@@ -126,10 +126,10 @@ namespace Logic.MeasAb
             else
             {
                 // 合計読み出し長。マージン有り。
-                structSs ss;
+                ReadParam readParam;
                 // The margin plus one pulse period; for example, margin 100 and Tsp.Length 1024
                 // read 1124 samples.
-                ss.readLength = CountParam.MarginSizeChAB + CountParam.SwLoopCount * this.Tsp.Length;
+                readParam.readLength = CountParam.MarginSizeChAB + CountParam.SwLoopCount * this.Tsp.Length;
                 double[] avrA = new double[this.Tsp.Length];
 
 
@@ -160,7 +160,7 @@ namespace Logic.MeasAb
 
                 watchTrans.Start();
                 // The read starts at offset 0, and the loop below skips the margin.
-                short[] tempDataChA = MeasConditionAb.GetMeasuredData(ref ss);
+                short[] tempDataChA = MeasConditionAb.GetMeasuredData(ref readParam);
                 watchTrans.Stop();
                 watchCalc.Start();
                 // Only one period after the margin is summed, so avrA is the single normalized
@@ -204,7 +204,7 @@ namespace Logic.MeasAb
 
 
         // メソッドに渡す値を格納する構造体
-        struct structSs
+        struct ReadParam
         {
             /// <summary>
             /// Sample count for GetMeasuredData, passed in by ref.
@@ -215,18 +215,18 @@ namespace Logic.MeasAb
         /// <summary>
         /// readLengthは測定に必要な回数分、TSP信号が入っており、その先頭の値を返す。
         /// </summary>
-        private static short[] GetMeasuredData(ref structSs ss)
+        private static short[] GetMeasuredData(ref ReadParam readParam)
         {
             short[] dataSingle;
             // Must pick the same channel as CalNormalizedValue; both read IsSingleChA at call
             // time, so the flag must stay fixed during a measurement.
             if (ConstValues.IsSingleChA)
             {
-                dataSingle = App2504.GetWaveChannelA(0, ss.readLength);
+                dataSingle = App2504.GetWaveChannelA(0, readParam.readLength);
             }
             else
             {
-                dataSingle = App2504.GetWaveChannelB(0, ss.readLength);
+                dataSingle = App2504.GetWaveChannelB(0, readParam.readLength);
             }
 
             return dataSingle;

@@ -186,8 +186,8 @@ namespace Logic.MeasG
         internal void StartLoopDriving()
         {
             App2504.SetLoopCount(0, false);
-            bool presetOn = true;
-            App2504.Measure(true, false ,false ,presetOn);
+            bool isLoop = true;
+            App2504.Measure(true, false ,false ,isLoop);
         }
 
         /// <summary>

@@ -149,10 +149,10 @@ namespace Logic.MeasSingle
             else
             {
                 // 合計読み出し長。マージン有り。
-                structSs ss;
+                ReadParam readParam;
                 // With SwLoopCount fixed at 1, this is the margin plus one pulse period; for
                 // example, margin 100 and Tsp.Length 1024 read 1124 samples.
-                ss.readLength = CountParam.MarginSizeChAB + CountParam.SwLoopCount * this.Tsp.Length;
+                readParam.readLength = CountParam.MarginSizeChAB + CountParam.SwLoopCount * this.Tsp.Length;
                 double[] avrA = new double[this.Tsp.Length];
 
 
@@ -183,7 +183,7 @@ namespace Logic.MeasSingle
 
                 watchTrans.Start();
                 // The read starts at offset 0, and the loop below skips the margin header.
-                short[] tempDataChA = MeasConditionSingle.GetMeasuredData(ref ss);
+                short[] tempDataChA = MeasConditionSingle.GetMeasuredData(ref readParam);
                 watchTrans.Stop();
                 watchCalc.Start();
                 // Only one period is summed, starting after the margin, so avrA holds the single
@@ -232,11 +232,11 @@ namespace Logic.MeasSingle
         #endregion
 
 
-        #region static short[] GetMeasuredData(ref structSs ss)
+        #region static short[] GetMeasuredData(ref ReadParam readParam)
 
 
         // メソッドに渡す値を格納する構造体
-        struct structSs
+        struct ReadParam
         {
             /// <summary>
             /// Sample count for GetMeasuredData, passed in by ref.
@@ -247,7 +247,7 @@ namespace Logic.MeasSingle
         /// <summary>
         /// readLengthは測定に必要な回数分、TSP信号が入っており、その先頭の値を返す。
         /// </summary>
-        private static short[] GetMeasuredData(ref structSs ss)
+        private static short[] GetMeasuredData(ref ReadParam readParam)
         {
             short[] dataSingle;
             // The channel chosen here must match the calibration chosen in CalNormalizedValue.
@@ -255,11 +255,11 @@ namespace Logic.MeasSingle
             // measurement.
             if (ConstValues.IsSingleChA)
             {
-                dataSingle = App2504.GetWaveChannelA(0, ss.readLength);
+                dataSingle = App2504.GetWaveChannelA(0, readParam.readLength);
             }
             else
             {
-                dataSingle = App2504.GetWaveChannelB(0, ss.readLength);
+                dataSingle = App2504.GetWaveChannelB(0, readParam.readLength);
             }
 
             return dataSingle;
