@@ -291,26 +291,26 @@ namespace Logic
         //周波数、ゲイン、位相を簡単に呼び出せるように整備する。
         public SpectrumEntity[] GetSpectrum(int samplingRate)
         {
-            SpectrumEntity[] array = new SpectrumEntity[data.Length / 2];
-            for (int i = 0; i < array.Length; i++)
+            SpectrumEntity[] spectrum = new SpectrumEntity[data.Length / 2];
+            for (int i = 0; i < spectrum.Length; i++)
             {
-                array[i].frequency = (double)i * samplingRate / fftPoint;
-                array[i].amplitude = data[i].abs;
-                array[i].phase = data[i].GetPhase();
+                spectrum[i].frequency = (double)i * samplingRate / fftPoint;
+                spectrum[i].amplitude = data[i].abs;
+                spectrum[i].phase = data[i].GetPhase();
             }
-            return array;
+            return spectrum;
         }
 
         public static SpectrumEntity[] GetSpectrum(SamplingRate samplingRate, Complex[] waveOnFrequency)
         {
-            SpectrumEntity[] array = new SpectrumEntity[waveOnFrequency.Length / 2];
-            for (int i = 0; i < array.Length; i++)
+            SpectrumEntity[] spectrum = new SpectrumEntity[waveOnFrequency.Length / 2];
+            for (int i = 0; i < spectrum.Length; i++)
             {
-                array[i].frequency = i * samplingRate.Value / waveOnFrequency.Length;
-                array[i].amplitude = waveOnFrequency[i].abs;
-                array[i].phase = waveOnFrequency[i].GetPhase();
+                spectrum[i].frequency = i * samplingRate.Value / waveOnFrequency.Length;
+                spectrum[i].amplitude = waveOnFrequency[i].abs;
+                spectrum[i].phase = waveOnFrequency[i].GetPhase();
             }
-            return array;
+            return spectrum;
         }
 
         private void calcFFT(bool isFft)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 namespace Logic.WelmeNia
 {
     public class PhaseUtil
@@ -56,7 +55,6 @@ namespace Logic.WelmeNia
             }
             return nearestPhase;
         }
-        [StructLayout(LayoutKind.Auto)]
         private struct PhaseSearchState
         {
             public List<double> biasList;
